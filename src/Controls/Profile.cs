@@ -1,0 +1,119 @@
+using System.Collections.Generic;
+using System.Linq;
+
+namespace App.Controls;
+
+internal sealed class Profile
+{
+    public JoystickInfo Context;
+
+    public int GetFirstValue(Region2 region)
+    {
+        if (!this.Slots.ContainsKey(region))
+        {
+            return -1;
+        }
+
+        return Slots[region][0];
+    }
+
+    public void Apply(Settings settings)
+    {
+        // True when the stored vendor, product and kind already equal this profile's, which means
+        // nothing changed.
+        bool profileChanged = settings.OriginX == Context.ManufacturerId && settings.OriginY == Context.ProductId && settings.Layout == Kind;
+        settings.OriginX = Context.ManufacturerId;
+        settings.OriginY = Context.ProductId;
+        settings.Notes = Context.ProductName;
+        settings.Layout = Kind;
+        // Kind Option1 needs slots Option0, Option1 and Option2. Option3 is optional.
+        if (Kind == Status.Option1)
+        {
+            int[] xbox = this.Slots[Region2.Option0];
+            settings.RegionStart = xbox[0];
+            settings.RegionMid = Context.AxisMin[xbox[0]];
+            settings.RegionEnd = Context.AxisMax[xbox[0]];
+            // The axis counts as inverted when slot 2 is above slot 1.
+            settings.RegionFlag = xbox[2] > xbox[1];
+
+            int[] aux = this.Slots[Region2.Option1];
+            settings.PointFirst = aux[0];
+            settings.PointSecond = aux[1];
+            settings.PointThird = aux[2];
+
+            int[] lt = this.Slots[Region2.Option2];
+            settings.SegmentStart = lt[0];
+            settings.SegmentMid = lt[1];
+            settings.SegmentEnd = lt[2];
+
+            if (this.Slots.TryGetValue(Region2.Option3, out int[] rt))
+            {
+                settings.AnchorFirst = rt[0]; settings.AnchorSecond = rt[1]; settings.AnchorThird = rt[2];
+            }
+            else
+            {
+                // Minus one turns off ScoreTertiary, which then returns 0.
+                settings.AnchorFirst = -1;
+            }
+        }
+        else
+        {
+            settings.RegionOne = this.BuildButtonBinding(Region2.Option4, false);
+            // For Option5 and Option7 the inversion test is reversed compared with Option4 and
+            // Option6.
+            settings.RegionTwo = this.BuildButtonBinding(Region2.Option5, true);
+            settings.RegionThree = this.BuildButtonBinding(Region2.Option6, false);
+            settings.RegionFour = this.BuildButtonBinding(Region2.Option7, true);
+            settings.PrimaryBand = this.BuildAxisBinding(Region2.Option8);
+            settings.SecondaryBand = this.BuildAxisBinding(Region2.Option9);
+        }
+
+        settings.ShowDebugMarks = true;
+        // Rebuild the overrides when the device or kind changed, or when they are all empty.
+        bool overridesEmpty = System.Linq.Enumerable.All(settings.Overrides, (int[] m) => System.Linq.Enumerable.All(m, isOn => isOn == 0));
+        if (!profileChanged || overridesEmpty)
+        {
+            bool hasTriggerButtons = Kind == Status.Option1 ||
+                                     (this.Slots.ContainsKey(Region2.Option8) && this.Slots.ContainsKey(Region2.Option9));
+            // Passing true as compact leaves out the Option1 and Option0 rows for zones Option3
+            // and Option4.
+            settings.Overrides = StatTables.BuildTableWithFlag(StatTables.ResolveZone(Context.ManufacturerId, Context.ProductId), hasTriggerButtons);
+        }
+    }
+
+    private ButtonBinding BuildButtonBinding(Region2 region, bool n)
+    {
+        if (!this.Slots.TryGetValue(region, out int[] array))
+        {
+            // A missing region gives the default binding instead of throwing.
+            return ButtonBinding.CreateDefault();
+        }
+
+        bool o = array[2] > array[1];
+        return new()
+        {
+            Device = array[0],
+            Control = Context.AxisMin[array[0]],
+            Limit = Context.AxisMax[array[0]],
+            Inverted = (n ? o : !o)
+        };
+    }
+
+    private AxisBinding BuildAxisBinding(Region2 region)
+    {
+        if (!this.Slots.TryGetValue(region, out int[] array))
+        {
+            return AxisBinding.CreateDefault();
+        }
+
+        return new()
+        {
+            Device = array[0],
+            Index = array[1],
+            Offset = array[2],
+        };
+    }
+
+    public Status Kind = Status.Option1;
+    public readonly Dictionary<Region2, int[]> Slots = new Dictionary<Region2, int[]>();
+}

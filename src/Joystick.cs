@@ -1,0 +1,259 @@
+using App.Controls;
+using Localization;
+using Microsoft.Win32;
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Runtime.InteropServices;
+
+namespace App
+{
+    // winmm.dll 游戏手柄接口封装：枚举当前设备，读取能力信息与基本输入状态。
+    //
+    // 设备显示名依次取：内置名录、注册表（当前用户、本机）中登记的产品名、驱动自述名，
+    // 最后退到厂商/产品标识拼接。
+    internal static class Joystick
+    {
+        /// <summary>
+        /// These are the winmm JOY_RETURNALL and JOY_RETURNPOVCTS flags; the latter reports the POV
+        /// in hundredths of a degree. The Has values are the JOYCAPS bits for the Z, R, U and V
+        /// axes.
+        /// </summary>
+        private const uint ReturnAll = 255u;
+        private const uint ReturnPovCts = 512u;
+        private const uint HasZ = 1u;
+        private const uint HasR = 2u;
+        private const uint HasU = 4u;
+        private const uint HasV = 8u;
+
+        /// <summary>
+        /// joyGetDevCapsW takes a UINT_PTR device id, hence IntPtr; joyGetPosEx takes a plain UINT.
+        /// </summary>
+        [DllImport("winmm.dll", CharSet = CharSet.Unicode)]
+        private static extern int joyGetDevCapsW(IntPtr uJoyID, ref JoyCaps pjc, int cbjc);
+
+        /// <summary>
+        /// Field order and sizes must match JOYINFOEX, and Size must be set before each call.
+        /// </summary>
+        [StructLayout(LayoutKind.Sequential)]
+        private struct JoyPosition
+        {
+            public uint Size;
+            public uint Flags;
+            public uint XPos;
+            public uint YPos;
+            public uint ZPos;
+            public uint RPos;
+            public uint UPos;
+            public uint VPos;
+            public uint Buttons;
+            public uint ButtonNumber;
+            public uint Pov;
+            public uint Reserved1;
+            public uint Reserved2;
+        }
+
+        [DllImport("winmm.dll")]
+        private static extern int joyGetPosEx(int uJoyID, ref JoyPosition pji);
+
+        [DllImport("winmm.dll")]
+        private static extern int joyGetNumDevs();
+
+        /// <summary>
+        /// Must match JOYCAPSW; the 32 and 260 character fields are that struct's fixed-length name
+        /// buffers.
+        /// </summary>
+        [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
+        private struct JoyCaps
+        {
+            public ushort MfgId;
+            public ushort ProductIdRaw;
+            [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 32)]
+            public string ProductName;
+            public uint XMin, XMax, YMin, YMax, ZMin, ZMax;
+            public uint ButtonCount;
+            public uint PeriodMin;
+            public uint PeriodMax;
+            public uint RMin, RMax, UMin, UMax, VMin, VMax;
+            public uint Caps;
+            public uint MaxAxes;
+            public uint AxisCount;
+            public uint MaxButtons;
+            [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 32)]
+            public string RegistryKey;
+            [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 260)]
+            public string OemDriver;
+        }
+
+        // 读取设备当前状态；设备不可用时返回 false。
+        public static bool TryGetState(int devId, out JoystickState s)
+        {
+            s = default(JoystickState);
+            JoyPosition ji = new JoyPosition { Size = (uint)Marshal.SizeOf(typeof(JoyPosition)), Flags = ReturnAll | ReturnPovCts };
+            try
+            {
+                // Any nonzero result, such as an unplugged device, means no state. The catch also
+                // covers winmm failing to load.
+                if (joyGetPosEx(devId, ref ji) != 0)
+                {
+                    return false;
+                }
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+            s.IsValid = true;
+            s.X = (int)ji.XPos;
+            s.Y = (int)ji.YPos;
+            s.Z = (int)ji.ZPos;
+            s.R = (int)ji.RPos;
+            s.U = (int)ji.UPos;
+            s.V = (int)ji.VPos;
+            s.ButtonBits = ji.Buttons;
+            // Values above 36000, including the centred value, become -1.
+            s.Pov = ji.Pov > 36000u ? -1 : (int)ji.Pov;
+            return true;
+        }
+
+        // 枚举当前全部游戏手柄。
+        public static List<JoystickInfo> GetDevices()
+        {
+            List<JoystickInfo> getting = new List<JoystickInfo>();
+            int enumed;
+            try
+            {
+                // joyGetNumDevs counts ids the driver supports, not connected devices, so each id
+                // is probed, with the count capped at 16.
+                enumed = Math.Min(16, Math.Max(0, joyGetNumDevs()));
+            }
+            catch (Exception)
+            {
+                return getting;
+            }
+            for (int i = 0; i < enumed; i++)
+            {
+                JoystickInfo id = GetDeviceInfo(i);
+                // Devices matching StatTables.IsSpecialCode are left out of the list.
+                if (id != null && !StatTables.IsSpecialCode(id.ManufacturerId, id.ProductId))
+                {
+                    getting.Add(id);
+                }
+            }
+            return getting;
+        }
+
+        // 设备元数据（厂商、产品标识与轴范围）；没有接入返回 null。
+        public static JoystickInfo GetDeviceInfo(int devId)
+        {
+            JoyCaps caps = default(JoyCaps);
+            try
+            {
+                if (joyGetDevCapsW(new IntPtr(devId), ref caps, Marshal.SizeOf(typeof(JoyCaps))) != 0)
+                {
+                    return null;
+                }
+            }
+            catch (Exception)
+            {
+                return null;
+            }
+            JoystickState probe;
+            // Readable caps are not enough; the device must also return a live state, or null is
+            // returned.
+            if (!TryGetState(devId, out probe))
+            {
+                return null;
+            }
+            JoystickInfo getting = new JoystickInfo
+            {
+                Id = devId,
+                ManufacturerId = caps.MfgId,
+                ProductId = caps.ProductIdRaw,
+                ButtonCount = (int)caps.ButtonCount
+            };
+            getting.AxisMin[0] = (int)caps.XMin;
+            getting.AxisMax[0] = (int)caps.XMax;
+            // X and Y are always marked present; Z, R, U and V follow the caps bits.
+            getting.AxisPresent[0] = true;
+            getting.AxisMin[1] = (int)caps.YMin;
+            getting.AxisMax[1] = (int)caps.YMax;
+            getting.AxisPresent[1] = true;
+            getting.AxisMin[2] = (int)caps.ZMin;
+            getting.AxisMax[2] = (int)caps.ZMax;
+            getting.AxisPresent[2] = (caps.Caps & HasZ) != 0;
+            getting.AxisMin[3] = (int)caps.RMin;
+            getting.AxisMax[3] = (int)caps.RMax;
+            getting.AxisPresent[3] = (caps.Caps & HasR) != 0;
+            getting.AxisMin[4] = (int)caps.UMin;
+            getting.AxisMax[4] = (int)caps.UMax;
+            getting.AxisPresent[4] = (caps.Caps & HasU) != 0;
+            getting.AxisMin[5] = (int)caps.VMin;
+            getting.AxisMax[5] = (int)caps.VMax;
+            getting.AxisPresent[5] = (caps.Caps & HasV) != 0;
+            for (int i = 0; i < 6; i++)
+            {
+                // An empty or inverted range is replaced by 0..0xFFFF, so GetAxisRange then yields
+                // 65535.
+                if (getting.AxisMax[i] <= getting.AxisMin[i])
+                {
+                    getting.AxisMin[i] = 0;
+                    getting.AxisMax[i] = 0xFFFF;
+                }
+            }
+            getting.ProductName = idToName(getting.ManufacturerId, getting.ProductId, caps.ProductName);
+            return getting;
+        }
+
+        private static string idToName(int VID, int PID, string oemProduct)
+        {
+            string registry = StatTables.LookupText(VID, PID);
+            if (registry != null)
+            {
+                return registry;
+            }
+            string tag = StringTable.LoadString779() + VID.ToString(StringTable.GetText203(), CultureInfo.InvariantCulture) + StringTable.LoadString780() + PID.ToString(StringTable.GetText203(), CultureInfo.InvariantCulture);
+            // The current user hive is tried before the machine hive; a registry error moves on to
+            // the next hive.
+            foreach (RegistryKey hive in new RegistryKey[] { Registry.CurrentUser, Registry.LocalMachine })
+            {
+                try
+                {
+                    using (RegistryKey key = hive.OpenSubKey(tag))
+                    {
+                        string productName = key?.GetValue(StringTable.LoadString781()) as string;
+                        if (!string.IsNullOrWhiteSpace(productName))
+                        {
+                            return productName.Trim();
+                        }
+                    }
+                }
+                catch (Exception)
+                {
+                }
+            }
+            // The driver's own name is used only when it does not contain the LoadString782 text,
+            // compared case-insensitively.
+            if (!string.IsNullOrWhiteSpace(oemProduct) && oemProduct.IndexOf(StringTable.LoadString782(), StringComparison.OrdinalIgnoreCase) < 0)
+            {
+                return oemProduct.Trim();
+            }
+            // The last resort is a name built from the two ids, formatted the same way as the
+            // registry key.
+            return StringTable.LoadString783() + VID.ToString(StringTable.GetText203(), CultureInfo.InvariantCulture) + StringTable.GetText204() + PID.ToString(StringTable.GetText203(), CultureInfo.InvariantCulture) + StringTable.LoadString784();
+        }
+
+        // 返回 (vid, pid) 对应的设备编号，设备已拔出时返回 -1。
+        public static int FindDeviceId(int VID, int PID)
+        {
+            foreach (JoystickInfo id in GetDevices())
+            {
+                if (id.ManufacturerId == VID && id.ProductId == PID)
+                {
+                    return id.Id;
+                }
+            }
+            return -1;
+        }
+    }
+}

@@ -1,0 +1,155 @@
+using Localization;
+using Nefarius.ViGEm.Client;
+using Nefarius.ViGEm.Client.Targets;
+using Nefarius.ViGEm.Client.Targets.Xbox360;
+using System;
+
+namespace App
+{
+    // ViGEmBus 抽象层：把 Nefarius.ViGEm.Client 接口收口在类内部。
+    // 每一操作加锁，使 SubmitReport 与 Connect/Disconnect 之间保持互斥。
+    internal sealed class VirtualController : IDisposable
+    {
+        // ViGEmClient 持有驱动设备句柄；IXbox360Controller 持插槽与 XUSB 状态。
+        private ViGEmClient _client;
+        private IXbox360Controller _pad;
+        private readonly object _sync = new object();
+
+        // 接收来自虚拟手柄的反馈震动（大马达、小马达）。
+        public Action<byte, byte> RumbleCallback;
+
+        /// <summary>
+        /// Instances come only through TryConnect, so a live object has a connected pad until
+        /// Dispose.
+        /// </summary>
+        private VirtualController() {}
+
+        // 创建并连接虚拟手柄；驱动状态与失败文案由 out 给出。
+        public static VirtualController TryConnect(out Mode state, out string detail)
+        {
+            try
+            {
+                VirtualController back = Open();
+                state = Mode.Option0;
+                detail = null;
+                return back;
+            }
+            catch (Nefarius.ViGEm.Client.Exceptions.VigemBusNotFoundException)
+            {
+                state = Mode.Option1;
+                detail = StringTable.LoadString775();
+            }
+            catch (Nefarius.ViGEm.Client.Exceptions.VigemBusVersionMismatchException)
+            {
+                state = Mode.Option1;
+                detail = StringTable.LoadString776();
+            }
+            catch (Nefarius.ViGEm.Client.Exceptions.VigemNoFreeSlotException)
+            {
+                state = Mode.Option2;
+                detail = StringTable.LoadString777();
+            }
+            catch (Exception ex)
+            {
+                state = Mode.Option2;
+                detail = StringTable.LoadString778() + ex.Message;
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// Kept out of line so Open runs as its own call inside TryConnect's try block.
+        /// </summary>
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static VirtualController Open()
+        {
+            VirtualController back = new VirtualController();
+            back._client = new ViGEmClient();
+            try
+            {
+                back._pad = back._client.CreateXbox360Controller();
+                // With automatic submission off, the setters in SubmitState only stage values, and
+                // SubmitReport sends them as one report.
+                back._pad.AutoSubmitReport = false;
+                back._pad.Connect();
+                back._pad.FeedbackReceived += (sender, fb) =>
+                {
+                    // Exceptions from the callback are swallowed so they never propagate into the
+                    // ViGEm client.
+                    try
+                    {
+                        back.RumbleCallback?.Invoke(fb.LargeMotor, fb.SmallMotor);
+                    }
+                    catch (Exception)
+                    {
+                    }
+                };
+            }
+            catch
+            {
+                // Releases the driver handle when creating or connecting the pad fails, then
+                // rethrows to TryConnect.
+                back._client.Dispose();
+                throw;
+            }
+            return back;
+        }
+
+        // 把一帧输出状态提交给虚拟手柄；失败返回 false。
+        public bool SubmitState(Hotspot d)
+        {
+            lock (_sync)
+            {
+                if (_pad == null)
+                {
+                    return false;
+                }
+                try
+                {
+                    // The field-to-control mapping is fixed: Angle, X, Y and Z feed left X, left
+                    // Y, right X and right Y, and Category and Slot feed the left and right
+                    // triggers.
+                    _pad.SetButtonsFull(d.Flags);
+                    _pad.SetAxisValue(Xbox360Axis.LeftThumbX, d.Angle);
+                    _pad.SetAxisValue(Xbox360Axis.LeftThumbY, d.X);
+                    _pad.SetAxisValue(Xbox360Axis.RightThumbX, d.Y);
+                    _pad.SetAxisValue(Xbox360Axis.RightThumbY, d.Z);
+                    _pad.SetSliderValue(Xbox360Slider.LeftTrigger, d.Category);
+                    _pad.SetSliderValue(Xbox360Slider.RightTrigger, d.Slot);
+                    _pad.SubmitReport();
+                    return true;
+                }
+                catch (Exception)
+                {
+                    return false;
+                }
+            }
+        }
+
+        // 释放驱动端插槽；对象随后作废。
+        public void Dispose()
+        {
+            lock (_sync)
+            {
+                // Each release step has its own try, so the client is disposed even when
+                // Disconnect throws. The fields are then null, so repeated calls do nothing.
+                try
+                {
+                    _pad?.Disconnect();
+                }
+                catch (Exception)
+                {
+                }
+                try
+                {
+                    _client?.Dispose();
+                }
+                catch (Exception)
+                {
+                }
+                _pad = null;
+                _client = null;
+            }
+        }
+    }
+}
