@@ -12,7 +12,7 @@ namespace App.Overlays
     /// Draws a header strip with a logo badge tilted by 2 degrees, a two-tone title and a subtitle,
     /// over a 4-unit accent strip along the bottom edge.
     /// </summary>
-    internal sealed class AvatarBadge : PaintablePanel
+    internal sealed class AvatarBadge : ClickableControl
     {
         /// <summary>
         /// When null, a plain BorderAlt square is drawn in the picture's place.
@@ -65,7 +65,7 @@ namespace App.Overlays
     /// A footer with a top rule, left-aligned status text, centred text flanked by two short bars,
     /// and two buttons on the right.
     /// </summary>
-    internal sealed class SeparatorFooter : PaintablePanel
+    internal sealed class SeparatorFooter : ClickableControl
     {
         public readonly TextButton LeftButton = new TextButton { Style = Phase.Option6, Text = StringTable.LoadString976() };
         public readonly TextButton RightButton = new TextButton { Style = Phase.Option6, Text = StringTable.LoadString977() };
@@ -132,6 +132,11 @@ namespace App.Overlays
         public new event EventHandler Activated;
         public event EventHandler ButtonClicked;
         public event EventHandler ActionClicked;
+
+        public void AddActionClicked(EventHandler handler)
+        {
+            ActionClicked += handler;
+        }
         /// <summary>
         /// These hit areas are set only during painting. Before the first paint they are empty, so
         /// Contains fails and no click or hover registers.

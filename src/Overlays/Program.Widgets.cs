@@ -10,7 +10,7 @@ namespace App.Overlays
     /// A header row with a diamond marker, an upper-cased heading followed by a value, and one or
     /// two buttons on the right.
     /// </summary>
-    internal sealed class DropdownHeader : PaintablePanel
+    internal sealed class DropdownHeader : ClickableControl
     {
         public string Heading = StringTable.GetText177();
         public string Value = StringTable.GetText177();
@@ -100,7 +100,7 @@ namespace App.Overlays
     /// <summary>
     /// A bar with wrapped description text on the left and two buttons on the right.
     /// </summary>
-    internal sealed class CaptionBar : PaintablePanel
+    internal sealed class CaptionBar : ClickableControl
     {
         public string Description;
         public readonly TextButton SecondaryButton;

@@ -1,17 +1,13 @@
-using System.Diagnostics;
 using System.Drawing;
-using System.Drawing.Imaging;
-using System.IO;
 using App;
 using Xunit;
 
 public class QrCodeEncoderTests
 {
-    // Renders the matrix with a quiet zone and reads it back with zbarimg (Debian zbar-tools).
+    // Renders the matrix with a quiet zone and reads it back.
     static string Decode(bool[,] modules)
     {
         int n = modules.GetLength(0), scale = 6, quiet = 4;
-        string file = Path.Combine(Path.GetTempPath(), "qr-" + Path.GetRandomFileName() + ".png");
         using (var bmp = new Bitmap((n + 2 * quiet) * scale, (n + 2 * quiet) * scale))
         using (var g = Graphics.FromImage(bmp))
         {
@@ -19,15 +15,7 @@ public class QrCodeEncoderTests
             for (int x = 0; x < n; x++)
                 for (int y = 0; y < n; y++)
                     if (modules[x, y]) g.FillRectangle(Brushes.Black, (x + quiet) * scale, (y + quiet) * scale, scale, scale);
-            bmp.Save(file, ImageFormat.Png);
-        }
-        var start = new ProcessStartInfo("zbarimg", "--raw -q \"" + file + "\"") { RedirectStandardOutput = true, UseShellExecute = false };
-        using (var p = Process.Start(start))
-        {
-            string text = p.StandardOutput.ReadToEnd();
-            p.WaitForExit();
-            File.Delete(file);
-            return text.TrimEnd('\n');
+            return QrReader.Decode(bmp);
         }
     }
 
