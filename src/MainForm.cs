@@ -1202,7 +1202,7 @@ namespace App
             {
                 // Snapshot of the gamepad buttons already down. Only a button absent from this set
                 // can become the override.
-                pendingButtons = new HashSet<int>(monitor.LastSettings().GetPressedButtons());
+                pendingButtons = new HashSet<int>(monitor.LastSettings.GetPressedButtons());
                 SetFooterText(monitor.isProfileMatched ? StringTable.CachedString477() + KeyTable.GetInfo(channel).Description + StringTable.CachedString478() : StringTable.CachedString476());
                 return;
             }
@@ -1279,7 +1279,7 @@ namespace App
             // capture.
             if (captureChannel.HasValue && captureSlot == 2)
             {
-                List<int> buttons = monitor.LastSettings().GetPressedButtons();
+                List<int> buttons = monitor.LastSettings.GetPressedButtons();
                 foreach (int button in buttons)
                 {
                     if (!pendingButtons.Contains(button))
@@ -1298,7 +1298,7 @@ namespace App
 
         private string OverrideKeyName(int code)
         {
-            return StatTables.LookupText(code, config.GetLocation());
+            return StatTables.ModeLabel(code, config.GetLocation());
         }
 
         private void AssignOverride(Channel channel, int button)
@@ -2093,7 +2093,7 @@ namespace App
             {
                 PollRemote();
             }
-            Hotspot output = monitor.LastOutput();
+            Hotspot output = monitor.LastOutput;
             carPanel.SetState(output, monitor.rightToggled ? Tier.Option2 : monitor.leftToggled ? Tier.Option1 : Tier.Option0);
             bool connected = controller != null && !monitor.sinkRejected;
             string activeInputs = DescribeActiveInputs(output);
@@ -2177,7 +2177,7 @@ namespace App
                 lastEnabled = monitor.isEnabled;
                 ShowToast(lastEnabled ? StringTable.CachedString588() : StringTable.CachedString587());
             }
-            JoystickState joystick = monitor.LastSettings();
+            JoystickState joystick = monitor.LastSettings;
             // Scores are computed only while the bars are visible.
             if (directionalBars.Visible)
             {
@@ -2188,7 +2188,7 @@ namespace App
                         Curves.ScoreFromStep(joystick, config.SecondaryBand, config.Spacing),
                         Curves.ScoreFromStep(joystick, config.PrimaryBand, config.Spacing),
                         Curves.ScoreFromEntry(joystick, config.RegionThree, config.Margin),
-                        config.RegionThree.Axis >= 0);
+                        config.RegionThree.Device >= 0);
                 }
                 else
                 {
@@ -2211,7 +2211,7 @@ namespace App
         private string OverrideLabel(Channel channel)
         {
             // A fixed label replaces the button name for these channels. In the alternate layout
-            // it appears only when the matching band or region is set (Key or Axis of 0 or more).
+            // it appears only when the matching band or region is set (its Device is 0 or more).
             if (config.IsAlternateLayout())
             {
                 switch (channel)
@@ -2222,14 +2222,14 @@ namespace App
                     case Channel.Option21:
                         return StringTable.CachedString589();
                     case Channel.Option0:
-                        return config.SecondaryBand.Key < 0 ? null : StringTable.CachedString591();
+                        return config.SecondaryBand.Device < 0 ? null : StringTable.CachedString591();
                     case Channel.Option1:
-                        return config.PrimaryBand.Key < 0 ? null : StringTable.CachedString592();
+                        return config.PrimaryBand.Device < 0 ? null : StringTable.CachedString592();
                     case Channel.Option16:
                     case Channel.Option17:
                     case Channel.Option18:
                     case Channel.Option19:
-                        return config.RegionThree.Axis < 0 ? null : StringTable.CachedString590();
+                        return config.RegionThree.Device < 0 ? null : StringTable.CachedString590();
                     default:
                         return null;
                 }
@@ -2597,7 +2597,7 @@ namespace App
 
         private Rectangle GetOverlayArea()
         {
-            IntPtr window = monitor.ForegroundWindow();
+            IntPtr window = monitor.ForegroundWindow;
             Rectangle area = window != IntPtr.Zero ? NativeMethods.GetClientScreenRectangle(window) : Rectangle.Empty;
             // Client areas under 200 pixels on a side fall back to the screen area around the
             // foreground window.
@@ -2803,7 +2803,7 @@ namespace App
 
         private Rectangle GetTargetScreenArea()
         {
-            IntPtr window = monitor.ForegroundWindow();
+            IntPtr window = monitor.ForegroundWindow;
             Rectangle windowRect = window != IntPtr.Zero ? NativeMethods.GetWindowRectangle(window) : Rectangle.Empty;
             // The part of the foreground window on its own screen. That whole screen is used when
             // there is no window, or when the visible part is 200 pixels or less on a side.
@@ -2932,7 +2932,7 @@ namespace App
                 string note = config.ShowDebugMarks && config.HasValidBounds()
                     ? config.Notes + (monitor.isProfileMatched ? StringTable.GetText177() : StringTable.CachedString656())
                     : StringTable.GetText177();
-                infoPopup.ShowCard(GetOverlayArea(), rank, config.ShowOverlay, config.Scale, config.MaxScale, BuildPopupRows(monitor.LastOutput()), DescribeMode(), note);
+                infoPopup.ShowCard(GetOverlayArea(), rank, config.ShowOverlay, config.Scale, config.MaxScale, BuildPopupRows(monitor.LastOutput), DescribeMode(), note);
             }
             catch (Exception)
             {

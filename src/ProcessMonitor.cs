@@ -178,6 +178,23 @@ internal sealed class ProcessMonitor : IDisposable
 	}
 
 	/// <summary>
+	/// A wheel turn up makes code 4097 read pressed for a short pulse, a turn down 4098. Each
+	/// turn restarts its pulse.
+	/// </summary>
+	public void AddWheel(int delta)
+	{
+		long until = clock.ElapsedTicks + Stopwatch.Frequency / 10;
+		if (delta > 0)
+		{
+			Interlocked.Exchange(ref leftPulseUntil, until);
+		}
+		else if (delta < 0)
+		{
+			Interlocked.Exchange(ref rightPulseUntil, until);
+		}
+	}
+
+	/// <summary>
 	/// Left and right modes exclude each other. resetRequested makes the worker thread clear the
 	/// aim offset.
 	/// </summary>
