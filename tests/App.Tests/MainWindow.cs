@@ -76,6 +76,31 @@ sealed class MainWindow : IDisposable
             return strips.Select(w => w.Target).OfType<ToolStripDropDown>().Where(m => m.Visible).ToList();
     }
 
+    /// <summary>
+    /// Reads a private field of a control (or any object) of the window.
+    /// </summary>
+    public static T Field<T>(object owner, string field) => (T)owner.GetType().GetField(field, Private).GetValue(owner);
+
+    /// <summary>
+    /// Acts on the next modal dialog of type TDialog while it is open: each step runs on a timer
+    /// tick inside the dialog's loop once its condition holds, in order.
+    /// </summary>
+    public static void WhenOpen<TDialog>(params (Func<TDialog, bool> ready, Action<TDialog> act)[] steps) where TDialog : Form
+    {
+        var timer = new System.Windows.Forms.Timer { Interval = 40 };
+        int next = 0;
+        timer.Tick += (sender, e) =>
+        {
+            TDialog dialog = Application.OpenForms.OfType<TDialog>().FirstOrDefault(d => d.Visible);
+            if (dialog == null || !steps[next].ready(dialog))
+                return;
+            steps[next++].act(dialog);
+            if (next == steps.Length)
+                timer.Dispose();
+        };
+        timer.Start();
+    }
+
     public void Dispose()
     {
         ToolStripItemCollection tray = Get<NotifyIcon>("trayIcon").ContextMenuStrip.Items;
