@@ -125,6 +125,20 @@ short GetAsyncKeyState(int vk)
     return down ? (short)0x8000 : 0;
 }
 
+/* The first item of a window's 32-bit property, 0 when it has none. */
+static unsigned long first_item(Display *d, Window w, const char *name, Atom kind)
+{
+    Atom type;
+    int format;
+    unsigned long count, after, item = 0;
+    unsigned char *data = NULL;
+    if (XGetWindowProperty(d, w, XInternAtom(d, name, False), 0, 1, False, kind, &type, &format, &count, &after, &data) == Success && data && count == 1)
+        item = *(unsigned long *)data;
+    if (data)
+        XFree(data);
+    return item;
+}
+
 /* The child of the root window that holds w: the top-level window. */
 static Window top_level(Display *d, Window w)
 {
@@ -150,15 +164,7 @@ uintptr_t GetForegroundWindow(void)
     pthread_mutex_lock(&lock);
     Display *d = open_display();
     if (d) {
-        Atom type;
-        int format;
-        unsigned long count, after;
-        unsigned char *data = NULL;
-        Atom active = XInternAtom(d, "_NET_ACTIVE_WINDOW", False);
-        if (XGetWindowProperty(d, DefaultRootWindow(d), active, 0, 1, False, XA_WINDOW, &type, &format, &count, &after, &data) == Success && data && count == 1)
-            result = *(Window *)data;
-        if (data)
-            XFree(data);
+        result = first_item(d, DefaultRootWindow(d), "_NET_ACTIVE_WINDOW", XA_WINDOW);
         if (!result) {
             int revert;
             XGetInputFocus(d, &result, &revert);
@@ -177,17 +183,8 @@ uint32_t GetWindowThreadProcessId(uintptr_t hwnd, uint32_t *pid)
     uint32_t found = 0;
     pthread_mutex_lock(&lock);
     Display *d = open_display();
-    if (d && hwnd) {
-        Atom type;
-        int format;
-        unsigned long count, after;
-        unsigned char *data = NULL;
-        Atom atom = XInternAtom(d, "_NET_WM_PID", False);
-        if (XGetWindowProperty(d, (Window)hwnd, atom, 0, 1, False, XA_CARDINAL, &type, &format, &count, &after, &data) == Success && data && count == 1)
-            found = (uint32_t)*(unsigned long *)data;
-        if (data)
-            XFree(data);
-    }
+    if (d && hwnd)
+        found = (uint32_t)first_item(d, (Window)hwnd, "_NET_WM_PID", XA_CARDINAL);
     pthread_mutex_unlock(&lock);
     if (pid)
         *pid = found;

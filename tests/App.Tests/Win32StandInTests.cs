@@ -7,18 +7,6 @@ using Xunit;
 
 public class Win32StandInTests
 {
-    static bool Until(Func<bool> condition, int milliseconds = 3000)
-    {
-        DateTime end = DateTime.Now.AddMilliseconds(milliseconds);
-        while (!condition())
-        {
-            if (DateTime.Now > end)
-                return false;
-            Thread.Sleep(20);
-        }
-        return true;
-    }
-
     [Fact]
     public void AHeldKeyReachesThePadWhileTheGameIsInFront()
     {
@@ -32,14 +20,18 @@ public class Win32StandInTests
             {
                 monitor.SetSink(pad);
                 monitor.Start();
-                Assert.True(Until(() => monitor.isForeground));
+                Assert.True(MainWindow.Until(() => monitor.isForeground));
                 // Space is the A button in the default layout.
                 GameWindow.Run("xdotool", "keydown space sleep 0.4 keyup space");
-                Assert.True(Until(() => File.ReadAllLines(log).Reverse().TakeWhile(l => !l.StartsWith("buttons=0x1000")).Any(l => l.StartsWith("buttons=0x0000"))));
-                string[] lines = File.ReadAllLines(log);
-                int pressed = Array.FindIndex(lines, l => l == "buttons=0x1000 lx=0 ly=0 rx=0 ry=0 lt=0 rt=0");
-                Assert.True(pressed > 0);
-                Assert.Equal("buttons=0x0000 lx=0 ly=0 rx=0 ry=0 lt=0 rt=0", lines[lines.Length - 1]);
+                const string Pressed = "buttons=0x1000 lx=0 ly=0 rx=0 ry=0 lt=0 rt=0";
+                const string Neutral = "buttons=0x0000 lx=0 ly=0 rx=0 ry=0 lt=0 rt=0";
+                // Neutral while nothing is held, A while Space is, then neutral again.
+                Assert.True(MainWindow.Until(() =>
+                {
+                    string[] lines = File.ReadAllLines(log);
+                    int pressed = Array.IndexOf(lines, Pressed);
+                    return pressed > 0 && lines[0] == Neutral && lines.Skip(pressed + 1).Contains(Neutral);
+                }));
             }
         }
         finally
@@ -60,11 +52,11 @@ public class Win32StandInTests
             monitor.Start();
             using (var game = new GameWindow())
             {
-                Assert.True(Until(() => monitor.isForeground));
+                Assert.True(MainWindow.Until(() => monitor.isForeground));
                 Assert.Equal(game.Id, ((long)monitor.ForegroundWindow).ToString());
             }
             // With the game gone, focus returns to the root: no window is in front.
-            Assert.True(Until(() => !monitor.isForeground));
+            Assert.True(MainWindow.Until(() => !monitor.isForeground));
         }
         finally
         {
@@ -90,7 +82,7 @@ public class Win32StandInTests
                 monitor.SetLeft(true);        // F7, mouse steering
                 monitor.Start();
                 // xlogo's 100 x 100 window sits at the top left: the cursor goes to its centre.
-                Assert.True(Until(() => Cursor() != (400, 300)));
+                Assert.True(MainWindow.Until(() => Cursor() != (400, 300)));
                 Assert.InRange(Cursor().X, 45, 56);
                 Assert.InRange(Cursor().Y, 45, 56);
             }
