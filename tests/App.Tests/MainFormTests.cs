@@ -66,7 +66,7 @@ public class MainFormTests
             window.Press(Keys.K);
 
             Assert.Equal((int)Keys.K, window.Config.Sections[(int)Channel.Option6][1]);
-            int[][] shown = (int[][])typeof(TrackListControl).GetField("primaryTable", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(list);
+            int[][] shown = MainWindow.Field<int[][]>(list, "primaryTable");
             Assert.Equal((int)Keys.K, shown[(int)Channel.Option6][1]);
 
             // A right click on the cell clears it again.
