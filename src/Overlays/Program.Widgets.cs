@@ -42,6 +42,12 @@ namespace App.Overlays
                 ExtraButton.Bounds = new Rectangle(MainButton.Left - GraphicsHelper.RoundToPixels(6f) - statusW, y, statusW, h);
         }
 
+        protected override void OnVisibleChanged(EventArgs e)
+        {
+            base.OnVisibleChanged(e);
+            PerformLayout();
+        }
+
         protected override void PaintContent(Graphics g)
         {
             ThemePalette t = ThemeManager.CurrentPalette;

@@ -42,7 +42,13 @@ public class MainFormTests
                 Assert.Equal(Mode.Option1, window.Get<Mode>("controllerStatus"));
                 var notice = window.Get<App.Overlays.DropdownHeader>("driverNotice");
                 Assert.True(notice.Visible);
-                Assert.True(notice.ExtraButton.Visible);   // the install button
+                // The install button lies inside the notice, left of retry, and a click on it runs the install.
+                Rectangle install = notice.ExtraButton.Bounds;
+                Assert.True(notice.ClientRectangle.Contains(install) && install.Right <= notice.MainButton.Left, install.ToString());
+                var toast = window.Get<ToastPopup>("toast");
+                Assert.False(toast.Visible);
+                Mouse.Click(notice.ExtraButton);
+                Assert.True(toast.Visible);   // the installer pattern and web page are blank here, so it tells of the failure
                 Environment.SetEnvironmentVariable("VIGEM_STUB_BUS", null);
                 Mouse.Click(notice.MainButton);
                 Assert.Equal(Mode.Option0, window.Get<Mode>("controllerStatus"));
