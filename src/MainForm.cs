@@ -322,7 +322,7 @@ namespace App
                 TitleText = StringTable.GetText352(),
                 Caption = StringTable.GetText295(),
                 SubtitleText = StringTable.GetText353(),
-                ShowTopLine = true
+                HideTopLine = true
             };
             // Each initial value is set before its handler is attached, so loading settings into
             // the controls does not write them back. primaryToggle is backed by

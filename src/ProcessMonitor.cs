@@ -100,7 +100,7 @@ internal sealed class ProcessMonitor : IDisposable
 
 	private Hotspot lastSent;
 
-	private readonly Dictionary<uint, string> processNames = new Dictionary<uint, string>();
+	private readonly Dictionary<(uint, nint), string> processNames = new Dictionary<(uint, nint), string>();
 
 	private bool shouldCenter;
 
@@ -582,7 +582,7 @@ internal sealed class ProcessMonitor : IDisposable
 		{
 			return false;
 		}
-		string processName = GetProcessName(processId);
+		string processName = GetProcessName(processId, window);
 		if (processName.Contains(Localization.StringTable.GetText298()) || processName.Contains(Localization.StringTable.GetText299()))
 		{
 			return true;
@@ -642,7 +642,7 @@ internal sealed class ProcessMonitor : IDisposable
 		{
 			return false;
 		}
-		string processName = GetProcessName(NativeMethods.GetWindowProcessId(window));
+		string processName = GetProcessName(NativeMethods.GetWindowProcessId(window), window);
 		if (processName == Localization.StringTable.GetText305() || processName == Localization.StringTable.GetText306() || processName == Localization.StringTable.GetText307() || processName == Localization.StringTable.GetText308() || processName == Localization.StringTable.GetText309() || processName == Localization.StringTable.GetText310())
 		{
 			return false;
@@ -659,14 +659,16 @@ internal sealed class ProcessMonitor : IDisposable
 		return NativeMethods.IsWindowWithinMonitor(window);
 	}
 
-	private string GetProcessName(uint processId)
+	private string GetProcessName(uint processId, nint window)
 	{
 		// Process id 0 is never looked up.
 		if (processId == 0)
 		{
 			return Localization.StringTable.GetText177();
 		}
-		if (processNames.TryGetValue(processId, out var name))
+		// Names are kept per process id and window, so an id that a new process reuses is
+		// looked up again for that process's window.
+		if (processNames.TryGetValue((processId, window), out var name))
 		{
 			return name;
 		}
@@ -683,7 +685,7 @@ internal sealed class ProcessMonitor : IDisposable
 		{
 			processNames.Clear();
 		}
-		processNames[processId] = name;
+		processNames[(processId, window)] = name;
 		return name;
 	}
 

@@ -119,13 +119,14 @@ namespace App
         void AcceptLoop()
         {
             // A local copy is kept because Stop2 nulls the field; Stop makes AcceptTcpClient
-            // throw, and running being false turns that into an exit.
+            // throw, and running being false, or a restart having put a new listener in the
+            // field, turns that into an exit.
             TcpListener l = listener;
             while (running && l != null)
             {
                 TcpClient tc;
                 try { tc = l.AcceptTcpClient(); }
-                catch (Exception) { if (!running) break; Thread.Sleep(50); continue; }
+                catch (Exception) { if (!running || l != listener) break; Thread.Sleep(50); continue; }
                 // One background thread per client; a WebSocket client keeps its thread until the
                 // socket closes.
                 System.Threading.Thread th = new System.Threading.Thread(() => HandleClient(tc)) { IsBackground = true, Name = StringTable.CachedString710() };

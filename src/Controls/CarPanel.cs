@@ -516,7 +516,7 @@ namespace App.Controls
 			// The tile is at least 6 pixels so the dot, drawn at (1,1), fits inside it. The brush
 			// repeats the tile across the whole area.
 			int size = Math.Max(6, GraphicsHelper.RoundToPixels(15f));
-			Bitmap bitmap = new Bitmap(size, size);
+			using Bitmap bitmap = new Bitmap(size, size);
 			using (Graphics graphics = Graphics.FromImage(bitmap))
 			{
 				graphics.Clear(Color.Transparent);

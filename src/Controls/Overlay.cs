@@ -458,6 +458,7 @@ namespace App
                     // The previous clip is restored even if drawing throws, so later painting is
                     // not confined to the list area.
                     g.Clip = region;
+                    region.Dispose();
                 }
                 if (listContentHeight > listViewHeight)
                 {

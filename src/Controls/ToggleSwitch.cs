@@ -7,7 +7,7 @@ namespace App.Controls {
     sealed class ToggleSwitch: ClickableControl {
         bool isOn;
         public string Caption;
-        public bool ShowTopLine;
+        public bool HideTopLine;
 
         event EventHandler toggled;
         public string TitleText = Localization.StringTable.GetText177(), SubtitleText = Localization.StringTable.GetText177();
@@ -55,7 +55,7 @@ namespace App.Controls {
         }
         protected override void PaintContent(Graphics graphics) {
             ThemePalette palette = ThemeManager.CurrentPalette;
-            if (!ShowTopLine) {
+            if (!HideTopLine) {
                 GraphicsHelper.FillRect(graphics, new RectangleF(0f, 0f, Width, Math.Max(1f, GraphicsHelper.ScaleValue(1f))), palette.DividerAlt);
             }
             Font titleFont = FontCache.GetFont(Grade.Option6, 11.5f), subtitleFont = FontCache.GetFont(Grade.Option3, 9.5f);
