@@ -135,7 +135,7 @@ namespace App.Controls
     }
 
     // A wizard step: standard steps Option0..Option3, extended Option4..Option9.
-    internal enum Region2
+    internal enum WizardStep
     {
         Option0 = 0,
         Option1 = 1,

@@ -136,7 +136,7 @@ namespace App.Controls
                 }
             }
         }
-        private Region2 CurrentStep
+        private WizardStep CurrentStep
         {
             get
             {
@@ -181,7 +181,7 @@ namespace App.Controls
         /// This defaults to the standard steps so that CurrentStep is always indexable before a
         /// kind is chosen.
         /// </summary>
-        private Region2[] _steps = StandardSteps;
+        private WizardStep[] _steps = StandardSteps;
         private List<JoystickInfo> _devices = new List<JoystickInfo>();
         private readonly List<JoystickState> _samples = new List<JoystickState>();
         /// <summary>
@@ -333,7 +333,7 @@ namespace App.Controls
             {
                 // Only these steps may be skipped. A skipped step leaves no slot in the profile,
                 // and the summary reports it as unset.
-                return _stage == DialogStage.Assign && (CurrentStep == Region2.Option3 || CurrentStep == Region2.Option6 || CurrentStep == Region2.Option7 || CurrentStep == Region2.Option8 || CurrentStep == Region2.Option9);
+                return _stage == DialogStage.Assign && (CurrentStep == WizardStep.Option3 || CurrentStep == WizardStep.Option6 || CurrentStep == WizardStep.Option7 || CurrentStep == WizardStep.Option8 || CurrentStep == WizardStep.Option9);
             }
         }
         private void UpdateButtons()
@@ -369,14 +369,14 @@ namespace App.Controls
         /// </summary>
         private void GetThresholds(out float minimum, out float required)
         {
-            Region2 step = CurrentStep;
-            if (step == Region2.Option0)
+            WizardStep step = CurrentStep;
+            if (step == WizardStep.Option0)
             {
                 minimum = 0.06f;
                 required = 0.08f;
                 return;
             }
-            if (step == Region2.Option4 || step == Region2.Option5 || step == Region2.Option6 || step == Region2.Option7)
+            if (step == WizardStep.Option4 || step == WizardStep.Option5 || step == WizardStep.Option6 || step == WizardStep.Option7)
             {
                 minimum = 0.25f;
                 required = 0.38f;
@@ -453,7 +453,7 @@ namespace App.Controls
                 // In Assign, Next or Enter without a detected axis does nothing.
                 if (_detectedAxis >= 0)
                 {
-                    Region2 step = CurrentStep;
+                    WizardStep step = CurrentStep;
                     // The slot layout is {axis index, baseline reading of that axis, direction}.
                     // StartTracking and the live view read index 0 as the axis. Assigning the same
                     // step again overwrites the earlier entry.
@@ -525,27 +525,27 @@ namespace App.Controls
             }
             base.Dispose(disposing);
         }
-        private static string StepName(Region2 step)
+        private static string StepName(WizardStep step)
         {
             switch (step)
             {
-            case Region2.Option0:
+            case WizardStep.Option0:
                 return StringTable.LoadString842();
-            case Region2.Option1:
+            case WizardStep.Option1:
                 return StringTable.LoadString843();
-            case Region2.Option2:
+            case WizardStep.Option2:
                 return StringTable.LoadString844();
-            case Region2.Option3:
+            case WizardStep.Option3:
                 return StringTable.LoadString845();
-            case Region2.Option4:
+            case WizardStep.Option4:
                 return StringTable.LoadString846();
-            case Region2.Option5:
+            case WizardStep.Option5:
                 return StringTable.LoadString847();
-            case Region2.Option6:
+            case WizardStep.Option6:
                 return StringTable.LoadString848();
-            case Region2.Option7:
+            case WizardStep.Option7:
                 return StringTable.LoadString849();
-            case Region2.Option8:
+            case WizardStep.Option8:
                 return StringTable.LoadString850();
             }
             return StringTable.LoadString851();
@@ -565,23 +565,23 @@ namespace App.Controls
             default:
                 switch (CurrentStep)
                 {
-                case Region2.Option0:
+                case WizardStep.Option0:
                     return StringTable.LoadString856();
-                case Region2.Option1:
+                case WizardStep.Option1:
                     return StringTable.LoadString857();
-                case Region2.Option2:
+                case WizardStep.Option2:
                     return StringTable.LoadString858();
-                case Region2.Option3:
+                case WizardStep.Option3:
                     return StringTable.LoadString859();
-                case Region2.Option4:
+                case WizardStep.Option4:
                     return StringTable.LoadString860();
-                case Region2.Option5:
+                case WizardStep.Option5:
                     return StringTable.LoadString861();
-                case Region2.Option6:
+                case WizardStep.Option6:
                     return StringTable.LoadString862();
-                case Region2.Option7:
+                case WizardStep.Option7:
                     return StringTable.LoadString863();
-                case Region2.Option8:
+                case WizardStep.Option8:
                     return StringTable.LoadString864();
                 default:
                     return StringTable.LoadString865();
@@ -603,23 +603,23 @@ namespace App.Controls
             default:
                 switch (CurrentStep)
                 {
-                case Region2.Option0:
+                case WizardStep.Option0:
                     return StringTable.LoadString873();
-                case Region2.Option1:
+                case WizardStep.Option1:
                     return StringTable.LoadString874();
-                case Region2.Option2:
+                case WizardStep.Option2:
                     return StringTable.LoadString875();
-                case Region2.Option3:
+                case WizardStep.Option3:
                     return StringTable.LoadString876();
-                case Region2.Option4:
+                case WizardStep.Option4:
                     return StringTable.LoadString877();
-                case Region2.Option5:
+                case WizardStep.Option5:
                     return StringTable.LoadString878();
-                case Region2.Option6:
+                case WizardStep.Option6:
                     return StringTable.LoadString879();
-                case Region2.Option7:
+                case WizardStep.Option7:
                     return StringTable.LoadString880();
-                case Region2.Option8:
+                case WizardStep.Option8:
                     return StringTable.LoadString881();
                 default:
                     return StringTable.LoadString882();
@@ -740,7 +740,7 @@ namespace App.Controls
                     string text2 = null;
                     // If two steps were ever bound to the same axis, the label of the last one
                     // enumerated is shown.
-                    foreach (KeyValuePair<Region2, int[]> keyValuePair in _profile.Slots)
+                    foreach (KeyValuePair<WizardStep, int[]> keyValuePair in _profile.Slots)
                     {
                         if (keyValuePair.Value[0] == i)
                         {
@@ -785,52 +785,52 @@ namespace App.Controls
             {
                 list.Add(new KeyValuePair<string, string>(StringTable.CachedString589(), string.Concat(new string[]
                 {
-                    DescribeBinding(Region2.Option4),
+                    DescribeBinding(WizardStep.Option4),
                     StringTable.CachedString576(),
-                    DescribeBinding(Region2.Option5)
+                    DescribeBinding(WizardStep.Option5)
                 })));
                 List<KeyValuePair<string, string>> list2 = list;
                 string key = StringTable.CachedString590();
                 string value;
                 // A first value below zero means the step was skipped and has no binding.
-                if (_profile.GetFirstValue(Region2.Option6) < 0)
+                if (_profile.GetFirstValue(WizardStep.Option6) < 0)
                 {
                     value = StringTable.LoadString895();
                 }
                 else
                 {
-                    value = DescribeBinding(Region2.Option6) + StringTable.CachedString576() + DescribeBinding(Region2.Option7);
+                    value = DescribeBinding(WizardStep.Option6) + StringTable.CachedString576() + DescribeBinding(WizardStep.Option7);
                 }
                 list2.Add(new KeyValuePair<string, string>(key, value));
                 List<KeyValuePair<string, string>> list3 = list;
                 string key2 = StringTable.LoadString896();
                 string value2;
                 // This pair is reported as unset if either of its two steps was skipped.
-                if (_profile.GetFirstValue(Region2.Option8) < 0 || _profile.GetFirstValue(Region2.Option9) < 0)
+                if (_profile.GetFirstValue(WizardStep.Option8) < 0 || _profile.GetFirstValue(WizardStep.Option9) < 0)
                 {
                     value2 = StringTable.LoadString897();
                 }
                 else
                 {
-                    value2 = DescribeBinding(Region2.Option8) + StringTable.CachedString576() + DescribeBinding(Region2.Option9);
+                    value2 = DescribeBinding(WizardStep.Option8) + StringTable.CachedString576() + DescribeBinding(WizardStep.Option9);
                 }
                 list3.Add(new KeyValuePair<string, string>(key2, value2));
             }
             else
             {
-                list.Add(new KeyValuePair<string, string>(StringTable.LoadString898(), DescribeBinding(Region2.Option0)));
-                list.Add(new KeyValuePair<string, string>(StringTable.LoadString899(), DescribeBinding(Region2.Option1)));
-                list.Add(new KeyValuePair<string, string>(StringTable.LoadString900(), DescribeBinding(Region2.Option2)));
+                list.Add(new KeyValuePair<string, string>(StringTable.LoadString898(), DescribeBinding(WizardStep.Option0)));
+                list.Add(new KeyValuePair<string, string>(StringTable.LoadString899(), DescribeBinding(WizardStep.Option1)));
+                list.Add(new KeyValuePair<string, string>(StringTable.LoadString900(), DescribeBinding(WizardStep.Option2)));
                 List<KeyValuePair<string, string>> list4 = list;
                 string key3 = StringTable.GetText19();
                 string value3;
-                if (_profile.GetFirstValue(Region2.Option3) < 0)
+                if (_profile.GetFirstValue(WizardStep.Option3) < 0)
                 {
                     value3 = StringTable.LoadString895();
                 }
                 else
                 {
-                    value3 = DescribeBinding(Region2.Option3) + StringTable.LoadString901();
+                    value3 = DescribeBinding(WizardStep.Option3) + StringTable.LoadString901();
                 }
                 list4.Add(new KeyValuePair<string, string>(key3, value3));
             }
@@ -847,8 +847,8 @@ namespace App.Controls
             }
             GraphicsHelper.DrawAlignedText(graphics, IsExtended ? StringTable.LoadString907() : StringTable.LoadString906(), FontCache.GetFont(Grade.Option3, 11.5f), theme.Border, new RectangleF(num, bounds.Bottom - GraphicsHelper.ScaleValue(26f), num3, GraphicsHelper.ScaleValue(18f)), Kind.Option0, true);
         }
-        private static readonly Region2[] StandardSteps = { Region2.Option0, Region2.Option1, Region2.Option2, Region2.Option3 };
-        private static readonly Region2[] ExtendedSteps = { Region2.Option4, Region2.Option5, Region2.Option6, Region2.Option7, Region2.Option8, Region2.Option9 };
+        private static readonly WizardStep[] StandardSteps = { WizardStep.Option0, WizardStep.Option1, WizardStep.Option2, WizardStep.Option3 };
+        private static readonly WizardStep[] ExtendedSteps = { WizardStep.Option4, WizardStep.Option5, WizardStep.Option6, WizardStep.Option7, WizardStep.Option8, WizardStep.Option9 };
         private void OnNextClicked(object sender, EventArgs e)
         {
             Advance();
@@ -886,7 +886,7 @@ namespace App.Controls
         {
             Poll();
         }
-        private string DescribeBinding(Region2 step)
+        private string DescribeBinding(WizardStep step)
         {
             // A missing binding is shown with the same unset text the summary uses.
             if (_profile.GetFirstValue(step) < 0)

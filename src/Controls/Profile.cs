@@ -7,7 +7,7 @@ internal sealed class Profile
 {
     public JoystickInfo Context;
 
-    public int GetFirstValue(Region2 region)
+    public int GetFirstValue(WizardStep region)
     {
         if (!this.Slots.ContainsKey(region))
         {
@@ -29,24 +29,24 @@ internal sealed class Profile
         // Kind Option1 needs slots Option0, Option1 and Option2. Option3 is optional.
         if (Kind == Status.Option1)
         {
-            int[] xbox = this.Slots[Region2.Option0];
+            int[] xbox = this.Slots[WizardStep.Option0];
             settings.RegionStart = xbox[0];
             settings.RegionMid = Context.AxisMin[xbox[0]];
             settings.RegionEnd = Context.AxisMax[xbox[0]];
             // The axis counts as inverted when slot 2 is above slot 1.
             settings.RegionFlag = xbox[2] > xbox[1];
 
-            int[] aux = this.Slots[Region2.Option1];
+            int[] aux = this.Slots[WizardStep.Option1];
             settings.PointFirst = aux[0];
             settings.PointSecond = aux[1];
             settings.PointThird = aux[2];
 
-            int[] lt = this.Slots[Region2.Option2];
+            int[] lt = this.Slots[WizardStep.Option2];
             settings.SegmentStart = lt[0];
             settings.SegmentMid = lt[1];
             settings.SegmentEnd = lt[2];
 
-            if (this.Slots.TryGetValue(Region2.Option3, out int[] rt))
+            if (this.Slots.TryGetValue(WizardStep.Option3, out int[] rt))
             {
                 settings.AnchorFirst = rt[0]; settings.AnchorSecond = rt[1]; settings.AnchorThird = rt[2];
             }
@@ -58,14 +58,14 @@ internal sealed class Profile
         }
         else
         {
-            settings.RegionOne = this.BuildButtonBinding(Region2.Option4, false);
+            settings.RegionOne = this.BuildButtonBinding(WizardStep.Option4, false);
             // For Option5 and Option7 the inversion test is reversed compared with Option4 and
             // Option6.
-            settings.RegionTwo = this.BuildButtonBinding(Region2.Option5, true);
-            settings.RegionThree = this.BuildButtonBinding(Region2.Option6, false);
-            settings.RegionFour = this.BuildButtonBinding(Region2.Option7, true);
-            settings.PrimaryBand = this.BuildAxisBinding(Region2.Option8);
-            settings.SecondaryBand = this.BuildAxisBinding(Region2.Option9);
+            settings.RegionTwo = this.BuildButtonBinding(WizardStep.Option5, true);
+            settings.RegionThree = this.BuildButtonBinding(WizardStep.Option6, false);
+            settings.RegionFour = this.BuildButtonBinding(WizardStep.Option7, true);
+            settings.PrimaryBand = this.BuildAxisBinding(WizardStep.Option8);
+            settings.SecondaryBand = this.BuildAxisBinding(WizardStep.Option9);
         }
 
         settings.ShowDebugMarks = true;
@@ -74,14 +74,14 @@ internal sealed class Profile
         if (!profileChanged || overridesEmpty)
         {
             bool hasTriggerButtons = Kind == Status.Option1 ||
-                                     (this.Slots.ContainsKey(Region2.Option8) && this.Slots.ContainsKey(Region2.Option9));
+                                     (this.Slots.ContainsKey(WizardStep.Option8) && this.Slots.ContainsKey(WizardStep.Option9));
             // Passing true as compact leaves out the Option1 and Option0 rows for zones Option3
             // and Option4.
             settings.Overrides = StatTables.BuildTableWithFlag(StatTables.ResolveZone(Context.ManufacturerId, Context.ProductId), hasTriggerButtons);
         }
     }
 
-    private ButtonBinding BuildButtonBinding(Region2 region, bool n)
+    private ButtonBinding BuildButtonBinding(WizardStep region, bool n)
     {
         if (!this.Slots.TryGetValue(region, out int[] array))
         {
@@ -99,7 +99,7 @@ internal sealed class Profile
         };
     }
 
-    private AxisBinding BuildAxisBinding(Region2 region)
+    private AxisBinding BuildAxisBinding(WizardStep region)
     {
         if (!this.Slots.TryGetValue(region, out int[] array))
         {
@@ -115,5 +115,5 @@ internal sealed class Profile
     }
 
     public Status Kind = Status.Option1;
-    public readonly Dictionary<Region2, int[]> Slots = new Dictionary<Region2, int[]>();
+    public readonly Dictionary<WizardStep, int[]> Slots = new Dictionary<WizardStep, int[]>();
 }
