@@ -1762,7 +1762,7 @@ namespace App
                 webHost = new WebSocketHost();
             }
             string error;
-            if (webHost.Start2(config.Port, config.ProfileCode, out error))
+            if (webHost.Start(config.Port, config.ProfileCode, out error))
             {
                 webHostError = null;
                 // monitor uses the host as fallback input only while it runs.
@@ -1784,7 +1784,7 @@ namespace App
         {
             // The host object is kept, so UpdateLiveState goes on polling it.
             monitor.fallbackSource = null;
-            webHost?.Stop2();
+            webHost?.Stop();
             webClientConnected = false;
         }
 
@@ -3150,7 +3150,7 @@ namespace App
             monitor.Dispose();
             try
             {
-                webHost?.Stop2();
+                webHost?.Stop();
             }
             catch (Exception)
             {

@@ -36,10 +36,10 @@ namespace App
         public string GetPathPrefix()  { return secretPath; }
         public bool IsRunning() { return running; }
 
-        public bool Start2(int preferred, string path, out string error)
+        public bool Start(int preferred, string path, out string error)
         {
-            // Stopping first makes a second Start2 call a restart rather than a second listener.
-            Stop2();
+            // Stopping first makes a second Start call a restart rather than a second listener.
+            Stop();
             error = null;
             secretPath = path;
             // Tries ten ports in order, from 47610 to 47619 for the default. error keeps the last
@@ -64,7 +64,7 @@ namespace App
             return true;
         }
 
-        public void Stop2()
+        public void Stop()
         {
             running = false;
             try { if (listener != null) listener.Stop(); } catch { }
@@ -75,7 +75,7 @@ namespace App
             ClientName = StringTable.GetText177();
         }
 
-        public void Dispose() { Stop2(); }
+        public void Dispose() { Stop(); }
 
         public bool IsConnected()
         {
@@ -118,7 +118,7 @@ namespace App
 
         void AcceptLoop()
         {
-            // A local copy is kept because Stop2 nulls the field; Stop makes AcceptTcpClient
+            // A local copy is kept because Stop nulls the field; Stop makes AcceptTcpClient
             // throw, and running being false, or a restart having put a new listener in the
             // field, turns that into an exit.
             TcpListener l = listener;
