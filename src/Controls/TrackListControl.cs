@@ -66,7 +66,7 @@ namespace App.Controls
 
         private bool compact;
 
-        private bool option8Active;
+        private bool leftBumperOnAxis;
 
         private Func<int, string> valueFormatter =
             value => value.ToString();
@@ -242,7 +242,7 @@ namespace App.Controls
         /// item. Hover is recomputed because compact mode changes the column count and the cell
         /// positions under a cursor that has not moved.
         /// </summary>
-        public void Configure(bool compactMode, int[][] secondary, Func<int, string> formatter, bool option8, string header, Func<Channel, string> labelFormatter)
+        public void Configure(bool compactMode, int[][] secondary, Func<int, string> formatter, bool bumperOnAxis, string header, Func<Channel, string> labelFormatter)
         {
             compact =
                 compactMode;
@@ -250,8 +250,8 @@ namespace App.Controls
                 KeyProfile.CloneTable(secondary);
             valueFormatter =
                 formatter;
-            option8Active =
-                option8;
+            leftBumperOnAxis =
+                bumperOnAxis;
             secondaryHeader =
                 header;
             itemLabelFormatter =
@@ -1514,8 +1514,8 @@ namespace App.Controls
                 HasItemLabel(item.Item);
 
             // Precedence: capture first, then an item label from itemLabelFormatter, then an empty
-            // pair (both 0), then the formatted values. Option8 shows its own empty-state text
-            // while option8Active is set.
+            // pair (both 0), then the formatted values. The left bumper shows its own empty-state text
+            // while leftBumperOnAxis is set.
             if (capturing)
             {
                 border =
@@ -1561,18 +1561,18 @@ namespace App.Controls
                         theme.Focus;
 
                 bool
-                   activeOption8 =
+                   bumperOnAxis =
                     item.Item ==
                     Channel.Option8 &&
-                    option8Active;
+                    leftBumperOnAxis;
 
                 fore =
-                    activeOption8 ?
+                    bumperOnAxis ?
                         theme.Border :
                         theme.FocusAlt;
 
                 text =
-                    activeOption8 ?
+                    bumperOnAxis ?
                         Localization.StringTable.LoadString915() :
                         Localization.StringTable.GetText170();
             }
