@@ -27,59 +27,53 @@ namespace App.Controls
             // shadow size. The top-right and bottom-left corners outside both are clipped. For
             // example, with a shadow of 10 and a width of 610, the card spans 0–600 and the shadow
             // spans 10–610.
-            Region memberRegion = new Region(new Rectangle(0, 0, Width - _shadowSize, Height - _shadowSize));
-            memberRegion.Union(new Rectangle(_shadowSize, _shadowSize, Width - _shadowSize, Height - _shadowSize));
-            Region = memberRegion;
-            TextButton nextButton = new TextButton();
-            nextButton.Style = Phase.Option10;
-            nextButton.Text = StringTable.LoadString836();
-            nextButton.ShowMarker = true;
-            nextButton.AccentColor = () => ThemeManager.CurrentPalette.Surface;
-            _nextButton = nextButton;
+            Region shape = new Region(new Rectangle(0, 0, Width - _shadowSize, Height - _shadowSize));
+            shape.Union(new Rectangle(_shadowSize, _shadowSize, Width - _shadowSize, Height - _shadowSize));
+            Region = shape;
+            _nextButton = new TextButton();
+            _nextButton.Style = Phase.Option10;
+            _nextButton.Text = StringTable.LoadString836();
+            _nextButton.ShowMarker = true;
+            _nextButton.AccentColor = () => ThemeManager.CurrentPalette.Surface;
             _nextButton.AddActivated(OnNextClicked);
-            TextButton backButton = new TextButton
+            _backButton = new TextButton
             {
                 Style = Phase.Option9,
                 Text = StringTable.CachedString458()
             };
-            backButton.AccentColor = () => ThemeManager.CurrentPalette.Surface;
-            _backButton = backButton;
+            _backButton.AccentColor = () => ThemeManager.CurrentPalette.Surface;
             _backButton.AddActivated(OnBackClicked);
-            TextButton skipButton = new TextButton
+            _skipButton = new TextButton
             {
                 Style = Phase.Option9,
                 Text = StringTable.LoadString837()
             };
-            skipButton.AccentColor = () => ThemeManager.CurrentPalette.Surface;
-            skipButton.Visible = false;
-            _skipButton = skipButton;
+            _skipButton.AccentColor = () => ThemeManager.CurrentPalette.Surface;
+            _skipButton.Visible = false;
             _skipButton.AddActivated(OnSkipClicked);
-            TextButton refreshButton = new TextButton
+            _refreshButton = new TextButton
             {
                 Style = Phase.Option9,
                 Text = StringTable.LoadString838()
             };
-            refreshButton.AccentColor = () => ThemeManager.CurrentPalette.Surface;
-            refreshButton.Visible = false;
-            _refreshButton = refreshButton;
+            _refreshButton.AccentColor = () => ThemeManager.CurrentPalette.Surface;
+            _refreshButton.Visible = false;
             _refreshButton.AddActivated(OnRefreshClicked);
-            TextButton standardButton = new TextButton
+            _standardButton = new TextButton
             {
                 Style = Phase.Option9,
                 Text = StringTable.CachedString500()
             };
-            standardButton.AccentColor = () => ThemeManager.CurrentPalette.Surface;
-            standardButton.Visible = false;
-            _standardButton = standardButton;
+            _standardButton.AccentColor = () => ThemeManager.CurrentPalette.Surface;
+            _standardButton.Visible = false;
             _standardButton.AddActivated(OnStandardClicked);
-            TextButton extendedButton = new TextButton
+            _extendedButton = new TextButton
             {
                 Style = Phase.Option9,
                 Text = StringTable.LoadString839()
             };
-            extendedButton.AccentColor = () => ThemeManager.CurrentPalette.Surface;
-            extendedButton.Visible = false;
-            _extendedButton = extendedButton;
+            _extendedButton.AccentColor = () => ThemeManager.CurrentPalette.Surface;
+            _extendedButton.Visible = false;
             _extendedButton.AddActivated(OnExtendedClicked);
             Controls.AddRange(new Control[]
             {
@@ -90,21 +84,21 @@ namespace App.Controls
                 _standardButton,
                 _extendedButton
             });
-            int num = GraphicsHelper.RoundToPixels(42f);
+            int buttonHeight = GraphicsHelper.RoundToPixels(42f);
             // The button row is aligned to the card bottom, one inset up, with buttons 42 units
             // tall.
-            int num2 = (int)(CardBounds.Height - Inset - (float)num);
-            _nextButton.Bounds = new Rectangle((int)(CardBounds.Right - Inset - (float)GraphicsHelper.RoundToPixels(150f)), num2, GraphicsHelper.RoundToPixels(150f), num);
+            int buttonTop = (int)(CardBounds.Height - Inset - buttonHeight);
+            _nextButton.Bounds = new Rectangle((int)(CardBounds.Right - Inset - GraphicsHelper.RoundToPixels(150f)), buttonTop, GraphicsHelper.RoundToPixels(150f), buttonHeight);
             // Skip sits 10 units to the left of Next on the same row.
-            _skipButton.Bounds = new Rectangle(_nextButton.Left - GraphicsHelper.RoundToPixels(10f) - GraphicsHelper.RoundToPixels(110f), num2, GraphicsHelper.RoundToPixels(110f), num);
-            _backButton.Bounds = new Rectangle((int)Inset, num2, GraphicsHelper.RoundToPixels(130f), num);
-            RectangleF rectangleF = PanelBounds;
-            _refreshButton.Bounds = new Rectangle((int)(rectangleF.X + (rectangleF.Width - (float)GraphicsHelper.RoundToPixels(180f)) / 2f), (int)(rectangleF.Y + rectangleF.Height - (float)GraphicsHelper.RoundToPixels(60f)), GraphicsHelper.RoundToPixels(180f), GraphicsHelper.RoundToPixels(40f));
+            _skipButton.Bounds = new Rectangle(_nextButton.Left - GraphicsHelper.RoundToPixels(10f) - GraphicsHelper.RoundToPixels(110f), buttonTop, GraphicsHelper.RoundToPixels(110f), buttonHeight);
+            _backButton.Bounds = new Rectangle((int)Inset, buttonTop, GraphicsHelper.RoundToPixels(130f), buttonHeight);
+            RectangleF panel = PanelBounds;
+            _refreshButton.Bounds = new Rectangle((int)(panel.X + (panel.Width - GraphicsHelper.RoundToPixels(180f)) / 2f), (int)(panel.Y + panel.Height - GraphicsHelper.RoundToPixels(60f)), GraphicsHelper.RoundToPixels(180f), GraphicsHelper.RoundToPixels(40f));
             // The two kind buttons split the panel width after a 14-unit margin on each side and a
             // 14-unit gap between them, 42 in total.
-            int num3 = (int)((rectangleF.Width - GraphicsHelper.ScaleValue(42f)) / 2f);
-            _standardButton.Bounds = new Rectangle((int)(rectangleF.X + GraphicsHelper.ScaleValue(14f)), (int)(rectangleF.Y + GraphicsHelper.ScaleValue(60f)), num3, GraphicsHelper.RoundToPixels(64f));
-            _extendedButton.Bounds = new Rectangle(_standardButton.Right + GraphicsHelper.RoundToPixels(14f), _standardButton.Top, num3, GraphicsHelper.RoundToPixels(64f));
+            int kindWidth = (int)((panel.Width - GraphicsHelper.ScaleValue(42f)) / 2f);
+            _standardButton.Bounds = new Rectangle((int)(panel.X + GraphicsHelper.ScaleValue(14f)), (int)(panel.Y + GraphicsHelper.ScaleValue(60f)), kindWidth, GraphicsHelper.RoundToPixels(64f));
+            _extendedButton.Bounds = new Rectangle(_standardButton.Right + GraphicsHelper.RoundToPixels(14f), _standardButton.Top, kindWidth, GraphicsHelper.RoundToPixels(64f));
             _pollTimer.Tick += OnPollTick;
             // RefreshDevices must run before SetStage. SetStage's UpdateButtons sets device-button
             // visibility and the Refresh position from _devices.
@@ -122,11 +116,11 @@ namespace App.Controls
                     // owner and the dialog. It is closed afterwards, and focus is handed back to
                     // the owner.
                     shade.Show(owner);
-                    Rectangle rectangle = owner.RectangleToScreen(owner.ClientRectangle);
+                    Rectangle ownerArea = owner.RectangleToScreen(owner.ClientRectangle);
                     dialog.StartPosition = FormStartPosition.Manual;
                     // The dialog is centred horizontally on the owner's client area. Vertically it
                     // is centred but never placed less than 20 scaled pixels below the top.
-                    dialog.Location = new Point(rectangle.X + (rectangle.Width - dialog.Width) / 2, rectangle.Y + Math.Max(GraphicsHelper.RoundToPixels(20f), (rectangle.Height - dialog.Height) / 2));
+                    dialog.Location = new Point(ownerArea.X + (ownerArea.Width - dialog.Width) / 2, ownerArea.Y + Math.Max(GraphicsHelper.RoundToPixels(20f), (ownerArea.Height - dialog.Height) / 2));
                     DialogResult result = dialog.ShowDialog(shade);
                     shade.Close();
                     owner.Activate();
@@ -219,8 +213,8 @@ namespace App.Controls
             {
                 _devices = new List<JoystickInfo>();
             }
-            RectangleF rectangleF = PanelBounds;
-            float num = rectangleF.Y + GraphicsHelper.ScaleValue(14f);
+            RectangleF panel = PanelBounds;
+            float top = panel.Y + GraphicsHelper.ScaleValue(14f);
             // Only the first four devices get buttons. Four rows take 14 + 4 × 50 = 214 of the
             // 220-unit panel.
             foreach (JoystickInfo row in _devices.Take(4))
@@ -231,17 +225,16 @@ namespace App.Controls
                     Text = row.ProductName
                 };
                 deviceButton.AccentColor = () => ThemeManager.CurrentPalette.Surface;
-                TextButton button = deviceButton;
-                button.Bounds = new Rectangle((int)(rectangleF.X + GraphicsHelper.ScaleValue(14f)), (int)num, (int)(rectangleF.Width - GraphicsHelper.ScaleValue(28f)), GraphicsHelper.RoundToPixels(42f));
+                deviceButton.Bounds = new Rectangle((int)(panel.X + GraphicsHelper.ScaleValue(14f)), (int)top, (int)(panel.Width - GraphicsHelper.ScaleValue(28f)), GraphicsHelper.RoundToPixels(42f));
                 // Each C# foreach iteration has its own row variable, so each button selects its
                 // own device.
-                button.AddActivated(delegate(object sender, EventArgs e)
+                deviceButton.AddActivated(delegate(object sender, EventArgs e)
                 {
                     SelectDevice(row);
                 });
-                _deviceButtons.Add(button);
-                Controls.Add(button);
-                num += GraphicsHelper.ScaleValue(50f);
+                _deviceButtons.Add(deviceButton);
+                Controls.Add(deviceButton);
+                top += GraphicsHelper.ScaleValue(50f);
             }
             UpdateButtons();
             Invalidate();
@@ -308,12 +301,12 @@ namespace App.Controls
             // Index 0 of each slot is the bound axis, so this collects the axes already taken by
             // earlier steps.
             List<int> usedAxes = _profile.Slots.Values.Select(x => x[0]).ToList();
-            int[] array = new int[6];
+            int[] ranges = new int[6];
             for (int i = 0; i < 6; i++)
             {
-                array[i] = _device.GetAxisRange(i);
+                ranges[i] = _device.GetAxisRange(i);
             }
-            _tracker = new Tracker(_baseline, array, _device.AxisPresent, usedAxes);
+            _tracker = new Tracker(_baseline, ranges, _device.AxisPresent, usedAxes);
             _detectedAxis = -1;
         }
         private void NextStep()
@@ -346,12 +339,12 @@ namespace App.Controls
             _standardButton.Visible = (_extendedButton.Visible = (_stage == DialogStage.ChooseKind));
             if (_stage == DialogStage.ChooseDevice)
             {
-                RectangleF rectangleF = PanelBounds;
+                RectangleF panel = PanelBounds;
                 // With no devices, Refresh sits 60 units above the panel bottom. Otherwise it goes
                 // just below the last device row; for example, two devices place it at 14 + 2 × 50
                 // + 6 = 120 below the panel top.
-                float num = (_devices.Count == 0) ? (rectangleF.Y + rectangleF.Height - GraphicsHelper.ScaleValue(60f)) : (rectangleF.Y + GraphicsHelper.ScaleValue(14f) + GraphicsHelper.ScaleValue(50f) * Math.Min(4, _devices.Count) + GraphicsHelper.ScaleValue(6f));
-                _refreshButton.Top = (int)num;
+                float top = (_devices.Count == 0) ? (panel.Y + panel.Height - GraphicsHelper.ScaleValue(60f)) : (panel.Y + GraphicsHelper.ScaleValue(14f) + GraphicsHelper.ScaleValue(50f) * Math.Min(4, _devices.Count) + GraphicsHelper.ScaleValue(6f));
+                _refreshButton.Top = (int)top;
             }
             _skipButton.Visible = CanSkip;
             _nextButton.Visible = (_stage == DialogStage.Calibrate || _stage == DialogStage.Assign || _stage == DialogStage.Review);
@@ -416,12 +409,12 @@ namespace App.Controls
             {
                 _tracker.Observe(state);
                 GetThresholds(out var minimum, out var required);
-                int num = _tracker.FindLargestDeviation(state, minimum, out _deviation, out _detectedDirection);
+                int axis = _tracker.FindLargestDeviation(state, minimum, out _deviation, out _detectedDirection);
                 // The timestamp resets whenever the detected axis changes, including when it drops
                 // back to -1. This makes the 800 ms hold continuous rather than cumulative.
-                if (num != _detectedAxis)
+                if (axis != _detectedAxis)
                 {
-                    _detectedAxis = num;
+                    _detectedAxis = axis;
                     _detectedAt = DateTime.Now;
                     UpdateButtons();
                 }
@@ -483,12 +476,12 @@ namespace App.Controls
             {
                 // The sum is kept in a long so that adding up to 20 int readings cannot overflow.
                 // The division truncates; for example, readings 100 and 101 average to 100.
-                long num = 0L;
+                long sum = 0L;
                 foreach (JoystickState sample in samples)
                 {
-                    num += (long)sample.GetAxis(i);
+                    sum += sample.GetAxis(i);
                 }
-                result.SetAxis(i, (int)(num / (long)samples.Count));
+                result.SetAxis(i, (int)(sum / samples.Count));
             }
             return result;
         }
@@ -659,39 +652,39 @@ namespace App.Controls
             Graphics graphics = e.Graphics;
             ThemePalette theme = ThemeManager.CurrentPalette;
             GraphicsHelper.EnableQualityRendering(graphics);
-            RectangleF rectangleF = CardBounds;
+            RectangleF card = CardBounds;
             GraphicsHelper.FillRect(graphics, new RectangleF(_shadowSize, _shadowSize, Width - _shadowSize, Height - _shadowSize), theme.BorderAlt);
-            GraphicsHelper.FillBorderedRect(graphics, rectangleF, theme.Surface, theme.SurfaceAlt, _borderWidth);
-            float num = rectangleF.Width - Inset * 2f;
-            float num2 = Inset;
+            GraphicsHelper.FillBorderedRect(graphics, card, theme.Surface, theme.SurfaceAlt, _borderWidth);
+            float textWidth = card.Width - Inset * 2f;
+            float y = Inset;
             // The heading prefix switches once an extended kind has been chosen, but it never
             // changes on the two choose stages.
-            string text = ((IsExtended && _stage != DialogStage.ChooseDevice && _stage != DialogStage.ChooseKind) ? StringTable.LoadString884() : StringTable.LoadString883()) + StringTable.LoadString885() + StepNumber + StringTable.LoadString886() + TotalSteps;
-            GraphicsHelper.DrawSpacedText(graphics, text.ToUpperInvariant(), FontCache.GetFont(Grade.Option6, 11f), theme.BorderAlt, Inset, num2 + GraphicsHelper.ScaleValue(7f), GraphicsHelper.ScaleValue(2f), false);
-            num2 += GraphicsHelper.ScaleValue(24f);
-            GraphicsHelper.DrawAlignedText(graphics, GetTitle().ToUpperInvariant(), FontCache.GetFont(Grade.Option0, 38f), theme.SurfaceAlt, new RectangleF(Inset, num2, num, GraphicsHelper.ScaleValue(36f)), Kind.Option0, false);
-            num2 += GraphicsHelper.ScaleValue(48f);
-            GraphicsHelper.DrawWrappedText(graphics, GetDescription(), FontCache.GetFont(Grade.Option3, 13f), theme.Success, new RectangleF(Inset, num2, num, GraphicsHelper.ScaleValue(80f)), 1.5f, false);
-            RectangleF rectangleF2 = PanelBounds;
-            GraphicsHelper.FillBorderedRect(graphics, rectangleF2, theme.BackgroundAlt, theme.SurfaceAlt, Math.Max(1.5f, GraphicsHelper.ScaleValue(2f)));
+            string heading = ((IsExtended && _stage != DialogStage.ChooseDevice && _stage != DialogStage.ChooseKind) ? StringTable.LoadString884() : StringTable.LoadString883()) + StringTable.LoadString885() + StepNumber + StringTable.LoadString886() + TotalSteps;
+            GraphicsHelper.DrawSpacedText(graphics, heading.ToUpperInvariant(), FontCache.GetFont(Grade.Option6, 11f), theme.BorderAlt, Inset, y + GraphicsHelper.ScaleValue(7f), GraphicsHelper.ScaleValue(2f), false);
+            y += GraphicsHelper.ScaleValue(24f);
+            GraphicsHelper.DrawAlignedText(graphics, GetTitle().ToUpperInvariant(), FontCache.GetFont(Grade.Option0, 38f), theme.SurfaceAlt, new RectangleF(Inset, y, textWidth, GraphicsHelper.ScaleValue(36f)), Kind.Option0, false);
+            y += GraphicsHelper.ScaleValue(48f);
+            GraphicsHelper.DrawWrappedText(graphics, GetDescription(), FontCache.GetFont(Grade.Option3, 13f), theme.Success, new RectangleF(Inset, y, textWidth, GraphicsHelper.ScaleValue(80f)), 1.5f, false);
+            RectangleF panel = PanelBounds;
+            GraphicsHelper.FillBorderedRect(graphics, panel, theme.BackgroundAlt, theme.SurfaceAlt, Math.Max(1.5f, GraphicsHelper.ScaleValue(2f)));
             if (_stage == DialogStage.ChooseDevice)
             {
                 if (_devices.Count == 0)
                 {
-                    DrawMessage(graphics, rectangleF2, StringTable.LoadString887(), theme.Border);
+                    DrawMessage(graphics, panel, StringTable.LoadString887(), theme.Border);
                 }
             }
             else if (_stage == DialogStage.ChooseKind)
             {
-                GraphicsHelper.DrawAlignedText(graphics, _device.ProductName.ToUpperInvariant(), FontCache.GetFont(Grade.Option1, 15f), theme.SurfaceAlt, new RectangleF(rectangleF2.X + GraphicsHelper.ScaleValue(16f), rectangleF2.Y + GraphicsHelper.ScaleValue(14f), rectangleF2.Width - GraphicsHelper.ScaleValue(32f), GraphicsHelper.ScaleValue(22f)), Kind.Option0, true);
+                GraphicsHelper.DrawAlignedText(graphics, _device.ProductName.ToUpperInvariant(), FontCache.GetFont(Grade.Option1, 15f), theme.SurfaceAlt, new RectangleF(panel.X + GraphicsHelper.ScaleValue(16f), panel.Y + GraphicsHelper.ScaleValue(14f), panel.Width - GraphicsHelper.ScaleValue(32f), GraphicsHelper.ScaleValue(22f)), Kind.Option0, true);
             }
             else if (_stage == DialogStage.Review)
             {
-                DrawSummary(graphics, rectangleF2);
+                DrawSummary(graphics, panel);
             }
             else
             {
-                DrawLiveInput(graphics, rectangleF2);
+                DrawLiveInput(graphics, panel);
             }
         }
         private void DrawMessage(Graphics graphics, RectangleF bounds, string message, Color color)
@@ -701,9 +694,9 @@ namespace App.Controls
         private void DrawLiveInput(Graphics graphics, RectangleF bounds)
         {
             ThemePalette theme = ThemeManager.CurrentPalette;
-            float num = bounds.X + GraphicsHelper.ScaleValue(16f);
-            float num2 = bounds.Width - GraphicsHelper.ScaleValue(32f);
-            float num3 = bounds.Y + GraphicsHelper.ScaleValue(14f);
+            float left = bounds.X + GraphicsHelper.ScaleValue(16f);
+            float width = bounds.Width - GraphicsHelper.ScaleValue(32f);
+            float y = bounds.Y + GraphicsHelper.ScaleValue(14f);
             string text;
             Color colour;
             if (!_state.IsValid)
@@ -726,38 +719,38 @@ namespace App.Controls
                 text = StringTable.LoadString891() + StepName(CurrentStep).ToUpperInvariant() + StringTable.LoadString892() + PovDirections.GetDirectionName(_detectedAxis);
                 colour = ThemeManager.LightPalette.TextAlt;
             }
-            GraphicsHelper.DrawAlignedText(graphics, text, FontCache.GetFont(Grade.Option1, 15f), colour, new RectangleF(num, num3, num2, GraphicsHelper.ScaleValue(22f)), Kind.Option0, true);
-            num3 += GraphicsHelper.ScaleValue(32f);
-            Font memberFont = FontCache.GetFont(Grade.Option1, 12f);
-            float num4 = GraphicsHelper.ScaleValue(14f);
-            float num5 = GraphicsHelper.ScaleValue(22f);
+            GraphicsHelper.DrawAlignedText(graphics, text, FontCache.GetFont(Grade.Option1, 15f), colour, new RectangleF(left, y, width, GraphicsHelper.ScaleValue(22f)), Kind.Option0, true);
+            y += GraphicsHelper.ScaleValue(32f);
+            Font labelFont = FontCache.GetFont(Grade.Option1, 12f);
+            float barHeight = GraphicsHelper.ScaleValue(14f);
+            float rowHeight = GraphicsHelper.ScaleValue(22f);
             for (int i = 0; i < 6; i++)
             {
                 // Only axes the device reports as present get a row, each 22 units tall. Six rows
                 // fit below the 46-unit header inside the panel.
                 if (_device != null && _device.AxisPresent[i])
                 {
-                    string text2 = null;
+                    string stepLabel = null;
                     // If two steps were ever bound to the same axis, the label of the last one
                     // enumerated is shown.
-                    foreach (KeyValuePair<WizardStep, int[]> keyValuePair in _profile.Slots)
+                    foreach (KeyValuePair<WizardStep, int[]> slot in _profile.Slots)
                     {
-                        if (keyValuePair.Value[0] == i)
+                        if (slot.Value[0] == i)
                         {
-                            text2 = StepName(keyValuePair.Key);
+                            stepLabel = StepName(slot.Key);
                         }
                     }
-                    bool flag = i == _detectedAxis;
-                    GraphicsHelper.DrawAlignedText(graphics, PovDirections.GetDirectionName(i), memberFont, flag ? theme.BorderAlt : theme.SurfaceAlt, new RectangleF(num, num3, GraphicsHelper.ScaleValue(20f), num5), Kind.Option0, false);
-                    RectangleF rectangle = new RectangleF(num + GraphicsHelper.ScaleValue(26f), num3 + (num5 - num4) / 2f, num2 - GraphicsHelper.ScaleValue(26f) - GraphicsHelper.ScaleValue(120f), num4);
-                    GraphicsHelper.FillBorderedRect(graphics, rectangle, theme.Surface, theme.SurfaceAlt, Math.Max(1f, GraphicsHelper.ScaleValue(1f)));
+                    bool detected = i == _detectedAxis;
+                    GraphicsHelper.DrawAlignedText(graphics, PovDirections.GetDirectionName(i), labelFont, detected ? theme.BorderAlt : theme.SurfaceAlt, new RectangleF(left, y, GraphicsHelper.ScaleValue(20f), rowHeight), Kind.Option0, false);
+                    RectangleF bar = new RectangleF(left + GraphicsHelper.ScaleValue(26f), y + (rowHeight - barHeight) / 2f, width - GraphicsHelper.ScaleValue(26f) - GraphicsHelper.ScaleValue(120f), barHeight);
+                    GraphicsHelper.FillBorderedRect(graphics, bar, theme.Surface, theme.SurfaceAlt, Math.Max(1f, GraphicsHelper.ScaleValue(1f)));
                     // The fill fraction is (reading − axis minimum) / axis range, clamped to 0–1.
                     // For example, a minimum of 0, a range of 65535 and a reading of 32768 give
                     // about 0.5.
-                    float num6 = ControllerMapper.Clamp((float)(_state.GetAxis(i) - _device.AxisMin[i]) / (float)_device.GetAxisRange(i), 0f, 1f);
-                    GraphicsHelper.FillRect(graphics, new RectangleF(rectangle.X, rectangle.Y, rectangle.Width * num6, rectangle.Height), flag ? theme.BorderAlt : ((text2 != null) ? theme.Border : theme.SurfaceAlt));
-                    GraphicsHelper.DrawAlignedText(graphics, text2 ?? StringTable.GetText177(), FontCache.GetFont(Grade.Option3, 11f), theme.Border, new RectangleF(rectangle.Right + GraphicsHelper.ScaleValue(10f), num3, GraphicsHelper.ScaleValue(110f), num5), Kind.Option0, true);
-                    num3 += num5;
+                    float fill = ControllerMapper.Clamp((float)(_state.GetAxis(i) - _device.AxisMin[i]) / _device.GetAxisRange(i), 0f, 1f);
+                    GraphicsHelper.FillRect(graphics, new RectangleF(bar.X, bar.Y, bar.Width * fill, bar.Height), detected ? theme.BorderAlt : ((stepLabel != null) ? theme.Border : theme.SurfaceAlt));
+                    GraphicsHelper.DrawAlignedText(graphics, stepLabel ?? StringTable.GetText177(), FontCache.GetFont(Grade.Option3, 11f), theme.Border, new RectangleF(bar.Right + GraphicsHelper.ScaleValue(10f), y, GraphicsHelper.ScaleValue(110f), rowHeight), Kind.Option0, true);
+                    y += rowHeight;
                 }
             }
             // At most four pressed buttons are listed.
@@ -766,30 +759,24 @@ namespace App.Controls
             {
                 return;
             }
-            memberFont = FontCache.GetFont(Grade.Option3, 11.5f);
+            labelFont = FontCache.GetFont(Grade.Option3, 11.5f);
             Flag zone = StatTables.ResolveZone(_device.ManufacturerId, _device.ProductId);
-            string text3 = StringTable.LoadString893() + string.Join(StringTable.LoadString894(), from button in pressed.Take(4)
+            string pressedText = StringTable.LoadString893() + string.Join(StringTable.LoadString894(), from button in pressed.Take(4)
                                                           select StatTables.ModeLabel(button, zone));
-            GraphicsHelper.DrawAlignedText(graphics, text3, memberFont, theme.Border, new RectangleF(num, bounds.Bottom - GraphicsHelper.ScaleValue(26f), num2, GraphicsHelper.ScaleValue(18f)), Kind.Option0, true);
+            GraphicsHelper.DrawAlignedText(graphics, pressedText, labelFont, theme.Border, new RectangleF(left, bounds.Bottom - GraphicsHelper.ScaleValue(26f), width, GraphicsHelper.ScaleValue(18f)), Kind.Option0, true);
         }
         private void DrawSummary(Graphics graphics, RectangleF bounds)
         {
             ThemePalette theme = ThemeManager.CurrentPalette;
-            float num = bounds.X + GraphicsHelper.ScaleValue(18f);
-            float num2 = bounds.Y + GraphicsHelper.ScaleValue(14f);
-            float num3 = bounds.Width - GraphicsHelper.ScaleValue(36f);
+            float left = bounds.X + GraphicsHelper.ScaleValue(18f);
+            float y = bounds.Y + GraphicsHelper.ScaleValue(14f);
+            float width = bounds.Width - GraphicsHelper.ScaleValue(36f);
             Flag zone = StatTables.ResolveZone(_device.ManufacturerId, _device.ProductId);
             List<KeyValuePair<string, string>> list = new List<KeyValuePair<string, string>>();
             list.Add(new KeyValuePair<string, string>(IsExtended ? StringTable.CachedString501() : StringTable.CachedString488(), _device.ProductName));
             if (IsExtended)
             {
-                list.Add(new KeyValuePair<string, string>(StringTable.CachedString589(), string.Concat(new string[]
-                {
-                    DescribeBinding(WizardStep.Option4),
-                    StringTable.CachedString576(),
-                    DescribeBinding(WizardStep.Option5)
-                })));
-                List<KeyValuePair<string, string>> list2 = list;
+                list.Add(new KeyValuePair<string, string>(StringTable.CachedString589(), DescribeBinding(WizardStep.Option4) + StringTable.CachedString576() + DescribeBinding(WizardStep.Option5)));
                 string key = StringTable.CachedString590();
                 string value;
                 // A first value below zero means the step was skipped and has no binding.
@@ -801,51 +788,49 @@ namespace App.Controls
                 {
                     value = DescribeBinding(WizardStep.Option6) + StringTable.CachedString576() + DescribeBinding(WizardStep.Option7);
                 }
-                list2.Add(new KeyValuePair<string, string>(key, value));
-                List<KeyValuePair<string, string>> list3 = list;
-                string key2 = StringTable.LoadString896();
-                string value2;
+                list.Add(new KeyValuePair<string, string>(key, value));
+                string pairKey = StringTable.LoadString896();
+                string pairValue;
                 // This pair is reported as unset if either of its two steps was skipped.
                 if (_profile.GetFirstValue(WizardStep.Option8) < 0 || _profile.GetFirstValue(WizardStep.Option9) < 0)
                 {
-                    value2 = StringTable.LoadString897();
+                    pairValue = StringTable.LoadString897();
                 }
                 else
                 {
-                    value2 = DescribeBinding(WizardStep.Option8) + StringTable.CachedString576() + DescribeBinding(WizardStep.Option9);
+                    pairValue = DescribeBinding(WizardStep.Option8) + StringTable.CachedString576() + DescribeBinding(WizardStep.Option9);
                 }
-                list3.Add(new KeyValuePair<string, string>(key2, value2));
+                list.Add(new KeyValuePair<string, string>(pairKey, pairValue));
             }
             else
             {
                 list.Add(new KeyValuePair<string, string>(StringTable.LoadString898(), DescribeBinding(WizardStep.Option0)));
                 list.Add(new KeyValuePair<string, string>(StringTable.LoadString899(), DescribeBinding(WizardStep.Option1)));
                 list.Add(new KeyValuePair<string, string>(StringTable.LoadString900(), DescribeBinding(WizardStep.Option2)));
-                List<KeyValuePair<string, string>> list4 = list;
-                string key3 = StringTable.GetText19();
-                string value3;
+                string key = StringTable.GetText19();
+                string value;
                 if (_profile.GetFirstValue(WizardStep.Option3) < 0)
                 {
-                    value3 = StringTable.LoadString895();
+                    value = StringTable.LoadString895();
                 }
                 else
                 {
-                    value3 = DescribeBinding(WizardStep.Option3) + StringTable.LoadString901();
+                    value = DescribeBinding(WizardStep.Option3) + StringTable.LoadString901();
                 }
-                list4.Add(new KeyValuePair<string, string>(key3, value3));
+                list.Add(new KeyValuePair<string, string>(key, value));
             }
             // Zone Option0 gets a fallback description built from the kind. Other zones are named
             // by their label.
             list.Add(new KeyValuePair<string, string>(StringTable.LoadString902(), (zone == Flag.Option0) ? (StringTable.LoadString904() + (IsExtended ? StringTable.CachedString489() : StringTable.CachedString488()) + StringTable.LoadString905()) : (StringTable.LoadString903() + StatTables.ZoneLabel(zone))));
-            Font memberFont5 = FontCache.GetFont(Grade.Option1, 13f);
-            Font memberFont = FontCache.GetFont(Grade.Option5, 12.5f);
-            foreach (KeyValuePair<string, string> keyValuePair in list)
+            Font keyFont = FontCache.GetFont(Grade.Option1, 13f);
+            Font valueFont = FontCache.GetFont(Grade.Option5, 12.5f);
+            foreach (KeyValuePair<string, string> row in list)
             {
-                GraphicsHelper.DrawAlignedText(graphics, keyValuePair.Key.ToUpperInvariant(), memberFont5, theme.SurfaceAlt, new RectangleF(num, num2, GraphicsHelper.ScaleValue(110f), GraphicsHelper.ScaleValue(20f)), Kind.Option0, true);
-                GraphicsHelper.DrawAlignedText(graphics, keyValuePair.Value, memberFont, theme.Success, new RectangleF(num + GraphicsHelper.ScaleValue(114f), num2, num3 - GraphicsHelper.ScaleValue(114f), GraphicsHelper.ScaleValue(20f)), Kind.Option0, true);
-                num2 += GraphicsHelper.ScaleValue(26f);
+                GraphicsHelper.DrawAlignedText(graphics, row.Key.ToUpperInvariant(), keyFont, theme.SurfaceAlt, new RectangleF(left, y, GraphicsHelper.ScaleValue(110f), GraphicsHelper.ScaleValue(20f)), Kind.Option0, true);
+                GraphicsHelper.DrawAlignedText(graphics, row.Value, valueFont, theme.Success, new RectangleF(left + GraphicsHelper.ScaleValue(114f), y, width - GraphicsHelper.ScaleValue(114f), GraphicsHelper.ScaleValue(20f)), Kind.Option0, true);
+                y += GraphicsHelper.ScaleValue(26f);
             }
-            GraphicsHelper.DrawAlignedText(graphics, IsExtended ? StringTable.LoadString907() : StringTable.LoadString906(), FontCache.GetFont(Grade.Option3, 11.5f), theme.Border, new RectangleF(num, bounds.Bottom - GraphicsHelper.ScaleValue(26f), num3, GraphicsHelper.ScaleValue(18f)), Kind.Option0, true);
+            GraphicsHelper.DrawAlignedText(graphics, IsExtended ? StringTable.LoadString907() : StringTable.LoadString906(), FontCache.GetFont(Grade.Option3, 11.5f), theme.Border, new RectangleF(left, bounds.Bottom - GraphicsHelper.ScaleValue(26f), width, GraphicsHelper.ScaleValue(18f)), Kind.Option0, true);
         }
         private static readonly WizardStep[] StandardSteps = { WizardStep.Option0, WizardStep.Option1, WizardStep.Option2, WizardStep.Option3 };
         private static readonly WizardStep[] ExtendedSteps = { WizardStep.Option4, WizardStep.Option5, WizardStep.Option6, WizardStep.Option7, WizardStep.Option8, WizardStep.Option9 };
