@@ -335,12 +335,12 @@ namespace App.Controls
 
 		private PointF[] ToScreen(PointF[] points)
 		{
-			PointF[] array = new PointF[points.Length];
+			PointF[] screen = new PointF[points.Length];
 			for (int i = 0; i < points.Length; i++)
 			{
-				array[i] = ToScreen(points[i]);
+				screen[i] = ToScreen(points[i]);
 			}
-			return array;
+			return screen;
 		}
 
 		/// <summary>
@@ -579,7 +579,7 @@ namespace App.Controls
 			// The transform is saved and restored so the rotation does not affect the badge drawn
 			// afterwards.
 			GraphicsState gstate = g.Save();
-			g.TranslateTransform((float)Width - GraphicsHelper.ScaleValue(14f), ((float)Height - textWidth) / 2f);
+			g.TranslateTransform(Width - GraphicsHelper.ScaleValue(14f), (Height - textWidth) / 2f);
 			g.RotateTransform(90f);
 			GraphicsHelper.DrawSpacedText(g, text, font, palette.Hover, 0f, 0f, GraphicsHelper.ScaleValue(2f), false);
 			g.Restore(gstate);
@@ -635,7 +635,7 @@ namespace App.Controls
 			// outward.
 			for (int ring = 3; ring >= 1; ring--)
 			{
-				using Pen pen = new Pen(ThemeManager.WithAlpha(outline, 34 + (3 - ring) * 22), width * (float)ring);
+				using Pen pen = new Pen(ThemeManager.WithAlpha(outline, 34 + (3 - ring) * 22), width * ring);
 				pen.LineJoin = LineJoin.Round;
 				g.DrawPath(pen, path);
 			}
@@ -735,8 +735,8 @@ namespace App.Controls
 			PointF point = ToScreen(center);
 			// Dividing by 32767 maps the axis to about -1..1. A value of -32768 lands slightly
 			// below -1. The 0.02 dead zone per axis keeps small drift from counting as movement.
-			float axisX = (float)x / 32767f;
-			float axisY = (float)y / 32767f;
+			float axisX = x / 32767f;
+			float axisY = y / 32767f;
 			bool moved = Math.Abs(axisX) > 0.02f || Math.Abs(axisY) > 0.02f;
 			float outerRadius = ScaleBy(67f);
 			float innerRadius = ScaleBy(52f);
@@ -844,9 +844,9 @@ namespace App.Controls
 			float y = bottom + gap;
 			// When the bar would run past the control's bottom edge, it is pinned 14 scaled units
 			// above that edge instead.
-			if (y + GraphicsHelper.ScaleValue(10f) > (float)Height)
+			if (y + GraphicsHelper.ScaleValue(10f) > Height)
 			{
-				y = (float)Height - GraphicsHelper.ScaleValue(14f);
+				y = Height - GraphicsHelper.ScaleValue(14f);
 			}
 			float x = bodyRect.X + bodyRect.Width * 0.18f;
 			float right = bodyRect.Right - bodyRect.Width * 0.18f;
@@ -859,7 +859,7 @@ namespace App.Controls
 			// Reads the same field as the left stick's horizontal axis. An Angle of 16384 gives
 			// 0.5, which fills a quarter of the inner width to the right of centre and shows a
 			// label of 50.
-			float steering = (float)(int)state.Angle / 32767f;
+			float steering = state.Angle / 32767f;
 			float centerX = barRect.X + barRect.Width / 2f;
 			if (Math.Abs(steering) > 0.003f)
 			{
@@ -877,7 +877,7 @@ namespace App.Controls
 			GraphicsHelper.FillRect(g, new RectangleF(centerX - GraphicsHelper.ScaleValue(1f), barRect.Y - GraphicsHelper.ScaleValue(4f), GraphicsHelper.ScaleValue(2f), barRect.Height + GraphicsHelper.ScaleValue(8f)), palette.SurfaceAlt);
 			// The text threshold of 0.005 is above the fill threshold of 0.003. A value between
 			// them draws a thin fill while the text still shows the centred label.
-			string valueText = ((Math.Abs(steering) < 0.005f) ? StringTable.LoadString925() : ((double)Math.Round(Math.Abs(steering) * 100f)).ToString() + StringTable.LoadString924() + ((steering < 0f) ? StringTable.LoadString830() : StringTable.LoadString786()));
+			string valueText = ((Math.Abs(steering) < 0.005f) ? StringTable.LoadString925() : Math.Round(Math.Abs(steering) * 100f).ToString() + StringTable.LoadString924() + ((steering < 0f) ? StringTable.LoadString830() : StringTable.LoadString786()));
 			GraphicsHelper.DrawSpacedText(g, valueText, font, (Math.Abs(steering) < 0.005f) ? palette.Border : palette.BorderAlt, barRect.Right + GraphicsHelper.ScaleValue(10f), barRect.Y + barRect.Height / 2f, GraphicsHelper.ScaleValue(1f), false);
 		}
 
