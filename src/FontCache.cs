@@ -88,28 +88,28 @@ namespace App
 			{
 				try
 				{
-					byte[] array;
-					using (Stream manifestResourceStream = assembly.GetManifestResourceStream(StringTable.CachedString745() + entry.Value))
+					byte[] fontData;
+					using (Stream resource = assembly.GetManifestResourceStream(StringTable.CachedString745() + entry.Value))
 					{
-						if (manifestResourceStream == null)
+						if (resource == null)
 						{
 							continue;
 						}
 						using (MemoryStream memoryStream = new MemoryStream())
 						{
-							manifestResourceStream.CopyTo(memoryStream);
-							array = memoryStream.ToArray();
+							resource.CopyTo(memoryStream);
+							fontData = memoryStream.ToArray();
 						}
 					}
-					IntPtr intPtr = Marshal.AllocCoTaskMem(array.Length);
-					Marshal.Copy(array, 0, intPtr, array.Length);
-					fontCollection.AddMemoryFont(intPtr, array.Length);
+					IntPtr fontMemory = Marshal.AllocCoTaskMem(fontData.Length);
+					Marshal.Copy(fontData, 0, fontMemory, fontData.Length);
+					fontCollection.AddMemoryFont(fontMemory, fontData.Length);
 					try
 					{
-						uint num = 0U;
+						uint fontCount = 0U;
 						// Also registers the font with GDI. A failure here is ignored because the
 						// font stays in the private collection.
-						AddFontMemResourceEx(intPtr, (uint)array.Length, IntPtr.Zero, ref num);
+						AddFontMemResourceEx(fontMemory, (uint)fontData.Length, IntPtr.Zero, ref fontCount);
 					}
 					catch (Exception)
 					{
@@ -137,7 +137,7 @@ namespace App
 			var scaledSize = Math.Max(1f, size * FontScale);
 			// The grade goes in the high 32 bits and the scaled size × 100, truncated, in the low
 			// bits: size 12 at scale 1.25 gives 1500. Sizes closer than 0.01 share one font.
-			long key = ((long)(int)grade << 32) | (long)(scaledSize * 100f);
+			long key = ((long)grade << 32) | (long)(scaledSize * 100f);
 			Font textFont;
 			if (fonts.TryGetValue(key, out textFont))
 			{
@@ -153,9 +153,9 @@ namespace App
 			{
 				// Fallback: Option0-Option2 use one family at 90 % size, the rest another. All are
 				// bold except Option3 and Option4, and each is cached under the same key.
-				bool flag = grade == Grade.Option0 || grade == Grade.Option1 || grade == Grade.Option2;
+				bool reducedSize = grade == Grade.Option0 || grade == Grade.Option1 || grade == Grade.Option2;
 				var bold = !(grade == Grade.Option3) && !(grade == Grade.Option4);
-				textFont = new Font(flag ? StringTable.CachedString761() : StringTable.CachedString760(), scaledSize * (flag ? 0.9f : 1f), bold ? FontStyle.Bold : FontStyle.Regular, GraphicsUnit.Pixel);
+				textFont = new Font(reducedSize ? StringTable.CachedString761() : StringTable.CachedString760(), scaledSize * (reducedSize ? 0.9f : 1f), bold ? FontStyle.Bold : FontStyle.Regular, GraphicsUnit.Pixel);
 			}
 			fonts[key] = textFont;
 			return textFont;
@@ -197,6 +197,6 @@ namespace App
 		}
 		public const float FallbackScale = 0.7f;
 		[DllImport ( "gdi32.dll" )]
-		private static extern IntPtr AddFontMemResourceEx(IntPtr p0, uint p1, IntPtr p2, ref uint p3);
+		private static extern IntPtr AddFontMemResourceEx(IntPtr pbFont, uint cbFont, IntPtr pdv, ref uint pcFonts);
 	}
 }

@@ -7,14 +7,14 @@ internal sealed class Profile
 {
     public JoystickInfo Context;
 
-    public int GetFirstValue(WizardStep region)
+    public int GetFirstValue(WizardStep step)
     {
-        if (!this.Slots.ContainsKey(region))
+        if (!this.Slots.ContainsKey(step))
         {
             return -1;
         }
 
-        return Slots[region][0];
+        return Slots[step][0];
     }
 
     public void Apply(Settings settings)
@@ -81,36 +81,36 @@ internal sealed class Profile
         }
     }
 
-    private ButtonBinding BuildButtonBinding(WizardStep region, bool n)
+    private ButtonBinding BuildButtonBinding(WizardStep step, bool reversed)
     {
-        if (!this.Slots.TryGetValue(region, out int[] array))
+        if (!this.Slots.TryGetValue(step, out int[] slot))
         {
-            // A missing region gives the default binding instead of throwing.
+            // A missing step gives the default binding instead of throwing.
             return ButtonBinding.CreateDefault();
         }
 
-        bool o = array[2] > array[1];
+        bool inverted = slot[2] > slot[1];
         return new()
         {
-            Device = array[0],
-            Control = Context.AxisMin[array[0]],
-            Limit = Context.AxisMax[array[0]],
-            Inverted = (n ? o : !o)
+            Device = slot[0],
+            Control = Context.AxisMin[slot[0]],
+            Limit = Context.AxisMax[slot[0]],
+            Inverted = (reversed ? inverted : !inverted)
         };
     }
 
-    private AxisBinding BuildAxisBinding(WizardStep region)
+    private AxisBinding BuildAxisBinding(WizardStep step)
     {
-        if (!this.Slots.TryGetValue(region, out int[] array))
+        if (!this.Slots.TryGetValue(step, out int[] slot))
         {
             return AxisBinding.CreateDefault();
         }
 
         return new()
         {
-            Device = array[0],
-            Index = array[1],
-            Offset = array[2],
+            Device = slot[0],
+            Index = slot[1],
+            Offset = slot[2],
         };
     }
 

@@ -94,9 +94,9 @@ namespace App.Overlays
             float lh = Math.Max(1.5f, GraphicsHelper.ScaleValue(2f));
             GraphicsHelper.FillRect(g, new RectangleF(0, Height - lh, Width, lh), t.SurfaceAlt);
             Font f = FontCache.GetFont(Grade.Option1, 20f);
-            float w1 = GraphicsHelper.DrawAlignedText(g, StringTable.LoadString971(), f, t.SurfaceAlt, new RectangleF(GraphicsHelper.ScaleValue(14f), GraphicsHelper.ScaleValue(9f), GraphicsHelper.ScaleValue(300f), GraphicsHelper.ScaleValue(20f)), Kind.Option0, false);
-            // w1 puts the second title part flush after the first.
-            GraphicsHelper.DrawAlignedText(g, StringTable.LoadString972(), f, t.BorderAlt, new RectangleF(GraphicsHelper.ScaleValue(14f) + w1, GraphicsHelper.ScaleValue(9f), GraphicsHelper.ScaleValue(300f), GraphicsHelper.ScaleValue(20f)), Kind.Option0, false);
+            float firstWidth = GraphicsHelper.DrawAlignedText(g, StringTable.LoadString971(), f, t.SurfaceAlt, new RectangleF(GraphicsHelper.ScaleValue(14f), GraphicsHelper.ScaleValue(9f), GraphicsHelper.ScaleValue(300f), GraphicsHelper.ScaleValue(20f)), Kind.Option0, false);
+            // firstWidth puts the second title part flush after the first.
+            GraphicsHelper.DrawAlignedText(g, StringTable.LoadString972(), f, t.BorderAlt, new RectangleF(GraphicsHelper.ScaleValue(14f) + firstWidth, GraphicsHelper.ScaleValue(9f), GraphicsHelper.ScaleValue(300f), GraphicsHelper.ScaleValue(20f)), Kind.Option0, false);
             // The description wraps with a 14-unit margin on each side (Width - 28) and a line
             // spacing factor of 1.4.
             GraphicsHelper.DrawWrappedText(g, StringTable.LoadString973(), FontCache.GetFont(Grade.Option3, 10.5f), t.Success, new RectangleF(GraphicsHelper.ScaleValue(14f), GraphicsHelper.ScaleValue(33f), Width - GraphicsHelper.ScaleValue(28f), Height), 1.4f, false);

@@ -55,8 +55,8 @@ namespace App.Overlays
             Font title = FontCache.GetFont(Grade.Option0, 46f);
             // The returned width places the second part directly after the first, so the two
             // colours read as one title.
-            float w1 = GraphicsHelper.DrawAlignedText(g, StringTable.LoadString962(), title, t.SurfaceAlt, new RectangleF(tx, GraphicsHelper.ScaleValue(34f), GraphicsHelper.ScaleValue(600f), GraphicsHelper.ScaleValue(36f)), Kind.Option0, false);
-            GraphicsHelper.DrawAlignedText(g, StringTable.LoadString963(), title, t.BorderAlt, new RectangleF(tx + w1, GraphicsHelper.ScaleValue(34f), GraphicsHelper.ScaleValue(400f), GraphicsHelper.ScaleValue(36f)), Kind.Option0, false);
+            float firstWidth = GraphicsHelper.DrawAlignedText(g, StringTable.LoadString962(), title, t.SurfaceAlt, new RectangleF(tx, GraphicsHelper.ScaleValue(34f), GraphicsHelper.ScaleValue(600f), GraphicsHelper.ScaleValue(36f)), Kind.Option0, false);
+            GraphicsHelper.DrawAlignedText(g, StringTable.LoadString963(), title, t.BorderAlt, new RectangleF(tx + firstWidth, GraphicsHelper.ScaleValue(34f), GraphicsHelper.ScaleValue(400f), GraphicsHelper.ScaleValue(36f)), Kind.Option0, false);
             GraphicsHelper.DrawAlignedText(g, StringTable.LoadString964(), FontCache.GetFont(Grade.Option4, 10f), t.Border, new RectangleF(tx + GraphicsHelper.ScaleValue(1f), GraphicsHelper.ScaleValue(74f), GraphicsHelper.ScaleValue(400f), GraphicsHelper.ScaleValue(14f)), Kind.Option0, true);
         }
     }
@@ -161,22 +161,22 @@ namespace App.Overlays
         protected override void OnMouseMove(MouseEventArgs e)
         {
             base.OnMouseMove(e);
-            bool h = btnRect.Contains(e.Location);
+            bool overButton = btnRect.Contains(e.Location);
             // Repaint only when the hover state flips, not on every mouse move.
-            if (h != hover)
+            if (overButton != hover)
             {
-                hover = h;
+                hover = overButton;
 
                 Invalidate();
             }
-            bool h2 = HasAction && nudgeRect.Contains(e.Location);
-            if (h2 != this.nudgeHover)
+            bool overNudge = HasAction && nudgeRect.Contains(e.Location);
+            if (overNudge != this.nudgeHover)
             {
-                this.nudgeHover = h2;
+                this.nudgeHover = overNudge;
 
                 Invalidate();
             }
-            Cursor = ((IsClickable && hintRect.Contains(e.Location)) || h || h2) ? Cursors.Hand : Cursors.Default;
+            Cursor = ((IsClickable && hintRect.Contains(e.Location)) || overButton || overNudge) ? Cursors.Hand : Cursors.Default;
         }
 
         protected override void OnMouseUp(MouseEventArgs e)
