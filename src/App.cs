@@ -456,16 +456,16 @@ namespace App
     public struct Hotspot : IEquatable<Hotspot>
     {
         public ushort Flags;
-        public short Angle;
-        public short X;
-        public short Y;
-        public short Z;
-        public byte Category;
-        public byte Slot;
+        public short LeftX;
+        public short LeftY;
+        public short RightX;
+        public short RightY;
+        public byte LeftTrigger;
+        public byte RightTrigger;
 
         public bool Equals(Hotspot other)
         {
-            return Flags == other.Flags && Angle == other.Angle && X == other.X && Y == other.Y && Z == other.Z && Category == other.Category && Slot == other.Slot;
+            return Flags == other.Flags && LeftX == other.LeftX && LeftY == other.LeftY && RightX == other.RightX && RightY == other.RightY && LeftTrigger == other.LeftTrigger && RightTrigger == other.RightTrigger;
         }
 
         public override bool Equals(object obj)
@@ -475,9 +475,9 @@ namespace App
 
         public override int GetHashCode()
         {
-            // Equal records always hash alike. Collisions are allowed, for example swapping X and
-            // Z gives the same hash. Short fields sign-extend before shifting.
-            return Flags ^ (Angle << 3) ^ (Y << 7) ^ (Category << 11) ^ (Slot << 17) ^ X ^ Z;
+            // Equal records always hash alike. Collisions are allowed, for example swapping LeftY and
+            // RightY gives the same hash. Short fields sign-extend before shifting.
+            return Flags ^ (LeftX << 3) ^ (RightX << 7) ^ (LeftTrigger << 11) ^ (RightTrigger << 17) ^ LeftY ^ RightY;
         }
 
         /// <summary>

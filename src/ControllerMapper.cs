@@ -35,9 +35,9 @@ public sealed class ControllerMapper
 
 	private float steerValue;
 
-	private float rightTriggerValue;
-
 	private float leftTriggerValue;
+
+	private float rightTriggerValue;
 
 	private float aimOffset;
 
@@ -63,7 +63,7 @@ public sealed class ControllerMapper
 
 	public void Reset()
 	{
-		steerValue = (rightTriggerValue = (leftTriggerValue = (aimOffset = 0f)));
+		steerValue = (leftTriggerValue = (rightTriggerValue = (aimOffset = 0f)));
 		smoothedX = (smoothedY = 0f);
 		rampTime = 0f;
 		leftWasDown = (rightWasDown = false);
@@ -274,38 +274,38 @@ public sealed class ControllerMapper
 		if (context.isDirectMode)
 		{
 			// In direct mode the triggers are on or off, with no ramp.
-			leftTriggerValue = context.isButtonPressed(4353) ? 1 : 0;
-			rightTriggerValue = context.isButtonPressed(4354) ? 1 : 0;
+			rightTriggerValue = context.isButtonPressed(LeftTriggerCode) ? 1 : 0;
+			leftTriggerValue = context.isButtonPressed(RightTriggerCode) ? 1 : 0;
 		}
 		else
 		{
 			// A trigger rises over pointRadius seconds and falls over half that time.
-			leftTriggerValue = Approach(leftTriggerValue, IsChannelActive(Channel.Option0, ref context) ? 1 : 0, IsChannelActive(Channel.Option0, ref context) ? pointRadius : (pointRadius * 0.5f), deltaTime);
-			rightTriggerValue = Approach(rightTriggerValue, IsChannelActive(Channel.Option1, ref context) ? 1 : 0, IsChannelActive(Channel.Option1, ref context) ? pointRadius : (pointRadius * 0.5f), deltaTime);
+			rightTriggerValue = Approach(rightTriggerValue, IsChannelActive(Channel.Option0, ref context) ? 1 : 0, IsChannelActive(Channel.Option0, ref context) ? pointRadius : (pointRadius * 0.5f), deltaTime);
+			leftTriggerValue = Approach(leftTriggerValue, IsChannelActive(Channel.Option1, ref context) ? 1 : 0, IsChannelActive(Channel.Option1, ref context) ? pointRadius : (pointRadius * 0.5f), deltaTime);
 		}
-		result.Angle = ToShortAxis(stickX);
-		result.X = ToShortAxis(stickY);
-		result.Y = ToShortAxis(rightX);
-		result.Z = ToShortAxis(rightY);
-		float rightTrigger = rightTriggerValue;
+		result.LeftX = ToShortAxis(stickX);
+		result.LeftY = ToShortAxis(stickY);
+		result.RightX = ToShortAxis(rightX);
+		result.RightY = ToShortAxis(rightY);
 		float leftTrigger = leftTriggerValue;
+		float rightTrigger = rightTriggerValue;
 		if (useRegions)
 		{
 			// Max lets the joystick only raise a trigger above its keyboard value.
-			leftTrigger = Math.Max(leftTrigger, Curves.ScoreFromStep(context.Settings, context.Snapshot.SecondaryBand, context.Snapshot.Spacing));
-			rightTrigger = Math.Max(rightTrigger, Curves.ScoreFromStep(context.Settings, context.Snapshot.PrimaryBand, context.Snapshot.Spacing));
+			rightTrigger = Math.Max(rightTrigger, Curves.ScoreFromStep(context.Settings, context.Snapshot.SecondaryBand, context.Snapshot.Spacing));
+			leftTrigger = Math.Max(leftTrigger, Curves.ScoreFromStep(context.Settings, context.Snapshot.PrimaryBand, context.Snapshot.Spacing));
 		}
 		else if (context.isActive)
 		{
-			leftTrigger = Math.Max(leftTrigger, Curves.ScoreAnchor(context.Settings, context.Snapshot));
-			rightTrigger = Math.Max(rightTrigger, Curves.ScoreSecondary(context.Settings, context.Snapshot));
+			rightTrigger = Math.Max(rightTrigger, Curves.ScoreAnchor(context.Settings, context.Snapshot));
+			leftTrigger = Math.Max(leftTrigger, Curves.ScoreSecondary(context.Settings, context.Snapshot));
 			if (context.Snapshot.EnableSmoothing && context.Snapshot.AnchorFirst >= 0 && Curves.ScoreTertiary(context.Settings, context.Snapshot) > 0.5f)
 			{
 				result.Flags |= 256;
 			}
 		}
-		result.Category = ToByteTrigger(rightTrigger);
-		result.Slot = ToByteTrigger(leftTrigger);
+		result.LeftTrigger = ToByteTrigger(leftTrigger);
+		result.RightTrigger = ToByteTrigger(rightTrigger);
 		return result;
 	}
 
@@ -368,7 +368,7 @@ public sealed class ControllerMapper
 		{
 			// In direct mode these codes are skipped here. Codes 1, 2, 5 and 6 then set only the
 			// fixed flags in Evaluate's direct-mode block.
-			if (code != 0 && (!context.isDirectMode || (code != 1 && code != 2 && code != 5 && code != 6 && code != 4097 && code != 4098)) && context.isButtonPressed(code))
+			if (code != 0 && (!context.isDirectMode || (code != 1 && code != 2 && code != 5 && code != 6 && code != KeyNames.WheelUp && code != KeyNames.WheelDown)) && context.isButtonPressed(code))
 			{
 				return true;
 			}

@@ -1677,19 +1677,19 @@ namespace App
             List<string> parts = new List<string>();
             // Values up to 8 count as released, and the angle must pass ±1500, so small readings
             // do not show.
-            if (state.Slot > 8)
+            if (state.RightTrigger > 8)
             {
                 parts.Add(StringTable.CachedString524());
             }
-            if (state.Category > 8)
+            if (state.LeftTrigger > 8)
             {
                 parts.Add(StringTable.CachedString525());
             }
-            if (state.Angle < -1500)
+            if (state.LeftX < -1500)
             {
                 parts.Add(StringTable.CachedString527());
             }
-            if (state.Angle > 1500)
+            if (state.LeftX > 1500)
             {
                 parts.Add(StringTable.CachedString528());
             }
@@ -1700,7 +1700,7 @@ namespace App
                     parts.Add(definition.Description.ToUpperInvariant());
                 }
             }
-            if (state.Y != 0 || state.Z != 0)
+            if (state.RightX != 0 || state.RightY != 0)
             {
                 parts.Add(StringTable.CachedString529());
             }
@@ -2708,7 +2708,7 @@ namespace App
                 Name = StringTable.CachedString632(),
                 defaultValues = BoundKeys(Channel.Option0),
                 values = ActiveKeys(Channel.Option0),
-                isRightToLeft = state.Slot > 8
+                isRightToLeft = state.RightTrigger > 8
             });
             rows.Add(new LocalizedStrings
             {
@@ -2716,7 +2716,7 @@ namespace App
                 Name = StringTable.CachedString525(),
                 defaultValues = BoundKeys(Channel.Option1),
                 values = ActiveKeys(Channel.Option1),
-                isRightToLeft = state.Category > 8
+                isRightToLeft = state.LeftTrigger > 8
             });
             rows.Add(new LocalizedStrings
             {
@@ -2724,7 +2724,7 @@ namespace App
                 Name = StringTable.CachedString526(),
                 defaultValues = steerKeys.ToArray(),
                 values = new string[] { hotspotsActive ? config.IsAlternateLayout() ? StringTable.CachedString631() : StringTable.CachedString495() : steerKeys[0] },
-                isRightToLeft = Math.Abs((int)state.Angle) > 1500
+                isRightToLeft = Math.Abs((int)state.LeftX) > 1500
             });
             rows.Add(new LocalizedStrings
             {
@@ -2780,7 +2780,7 @@ namespace App
                 Name = StringTable.CachedString643(),
                 defaultValues = BoundKeys(Channel.Option19),
                 values = ActiveKeys(Channel.Option19),
-                isRightToLeft = state.Z < -8000
+                isRightToLeft = state.RightY < -8000
             });
             rows.Add(new LocalizedStrings
             {

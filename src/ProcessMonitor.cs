@@ -178,7 +178,7 @@ internal sealed class ProcessMonitor : IDisposable
 	}
 
 	/// <summary>
-	/// A wheel turn up makes code 4097 read pressed for a short pulse, a turn down 4098. Each
+	/// A wheel turn up makes code WheelUp read pressed for a short pulse, a turn down WheelDown. Each
 	/// turn restarts its pulse.
 	/// </summary>
 	public void AddWheel(int delta)
@@ -239,21 +239,21 @@ internal sealed class ProcessMonitor : IDisposable
 
 	private bool IsInputDown(int code)
 	{
-		if (code == 4097)
+		if (code == KeyNames.WheelUp)
 		{
 			// Pulse and trigger codes read as pressed until a deadline in Stopwatch ticks. All
 			// other codes read the keyboard.
 			return clock.ElapsedTicks < Interlocked.Read(ref leftPulseUntil);
 		}
-		if (code == 4098)
+		if (code == KeyNames.WheelDown)
 		{
 			return clock.ElapsedTicks < Interlocked.Read(ref rightPulseUntil);
 		}
-		if (code == 4353)
+		if (code == ControllerMapper.LeftTriggerCode)
 		{
 			return clock.ElapsedTicks < Interlocked.Read(ref leftTriggerUntil);
 		}
-		if (code == 4354)
+		if (code == ControllerMapper.RightTriggerCode)
 		{
 			return clock.ElapsedTicks < Interlocked.Read(ref rightTriggerUntil);
 		}

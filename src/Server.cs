@@ -487,12 +487,12 @@ namespace App
                 if (!int.TryParse(p2[k + 1], NumberStyles.Integer, CultureInfo.InvariantCulture, out n[k])) return false;
             // Clears bit 10 (0x0400) and keeps the low 16 bits; 0x0FFF becomes 0x0BFF.
             p.Flags = (ushort)(n[0] & 0xFBFF);
-            p.Angle = ClampAxis(n[1]);
-            p.X = ClampAxis(n[2]);
-            p.Y = ClampAxis(n[3]);
-            p.Z = ClampAxis(n[4]);
-            p.Category = (byte)Math.Max(0, Math.Min(255, n[5]));
-            p.Slot = (byte)Math.Max(0, Math.Min(255, n[6]));
+            p.LeftX = ClampAxis(n[1]);
+            p.LeftY = ClampAxis(n[2]);
+            p.RightX = ClampAxis(n[3]);
+            p.RightY = ClampAxis(n[4]);
+            p.LeftTrigger = (byte)Math.Max(0, Math.Min(255, n[5]));
+            p.RightTrigger = (byte)Math.Max(0, Math.Min(255, n[6]));
             return true;
         }
 
@@ -504,17 +504,17 @@ namespace App
 
         /// <summary>
         /// Flags are OR-ed. Each axis keeps the value with the larger magnitude, and a tie keeps
-        /// a's. Category and Slot take the maximum.
+        /// a's. The triggers take the maximum.
         /// </summary>
         public static Hotspot Merge(Hotspot a, Hotspot b)
         {
             a.Flags |= b.Flags;
-            if (Math.Abs((int)b.Angle) > Math.Abs((int)a.Angle)) a.Angle = b.Angle;
-            if (Math.Abs((int)b.X) > Math.Abs((int)a.X)) a.X = b.X;
-            if (Math.Abs((int)b.Y) > Math.Abs((int)a.Y)) a.Y = b.Y;
-            if (Math.Abs((int)b.Z) > Math.Abs((int)a.Z)) a.Z = b.Z;
-            a.Category = Math.Max(a.Category, b.Category);
-            a.Slot = Math.Max(a.Slot, b.Slot);
+            if (Math.Abs((int)b.LeftX) > Math.Abs((int)a.LeftX)) a.LeftX = b.LeftX;
+            if (Math.Abs((int)b.LeftY) > Math.Abs((int)a.LeftY)) a.LeftY = b.LeftY;
+            if (Math.Abs((int)b.RightX) > Math.Abs((int)a.RightX)) a.RightX = b.RightX;
+            if (Math.Abs((int)b.RightY) > Math.Abs((int)a.RightY)) a.RightY = b.RightY;
+            a.LeftTrigger = Math.Max(a.LeftTrigger, b.LeftTrigger);
+            a.RightTrigger = Math.Max(a.RightTrigger, b.RightTrigger);
             return a;
         }
     }

@@ -106,16 +106,15 @@ namespace App
                 }
                 try
                 {
-                    // The field-to-control mapping is fixed: Angle, X, Y and Z feed left X, left
-                    // Y, right X and right Y, and Category and Slot feed the left and right
-                    // triggers.
+                    // The field-to-control mapping is fixed: each field feeds the pad control of the
+                    // same name.
                     _pad.SetButtonsFull(d.Flags);
-                    _pad.SetAxisValue(Xbox360Axis.LeftThumbX, d.Angle);
-                    _pad.SetAxisValue(Xbox360Axis.LeftThumbY, d.X);
-                    _pad.SetAxisValue(Xbox360Axis.RightThumbX, d.Y);
-                    _pad.SetAxisValue(Xbox360Axis.RightThumbY, d.Z);
-                    _pad.SetSliderValue(Xbox360Slider.LeftTrigger, d.Category);
-                    _pad.SetSliderValue(Xbox360Slider.RightTrigger, d.Slot);
+                    _pad.SetAxisValue(Xbox360Axis.LeftThumbX, d.LeftX);
+                    _pad.SetAxisValue(Xbox360Axis.LeftThumbY, d.LeftY);
+                    _pad.SetAxisValue(Xbox360Axis.RightThumbX, d.RightX);
+                    _pad.SetAxisValue(Xbox360Axis.RightThumbY, d.RightY);
+                    _pad.SetSliderValue(Xbox360Slider.LeftTrigger, d.LeftTrigger);
+                    _pad.SetSliderValue(Xbox360Slider.RightTrigger, d.RightTrigger);
                     _pad.SubmitReport();
                     return true;
                 }

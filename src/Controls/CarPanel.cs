@@ -613,8 +613,8 @@ namespace App.Controls
 			ThemePalette palette = ThemeManager.CurrentPalette;
 			DrawBumper(g, LeftBumperOutline, IsPressed(256), IsHighlighted(Stage.Option5));
 			DrawBumper(g, RightBumperOutline, IsPressed(512), IsHighlighted(Stage.Option6));
-			DrawStick(g, LeftStickCenter, state.Angle, state.X, IsPressed(64), IsHighlighted(Stage.Option12));
-			DrawStick(g, RightStickCenter, state.Y, state.Z, IsPressed(128), IsHighlighted(Stage.Option13));
+			DrawStick(g, LeftStickCenter, state.LeftX, state.LeftY, IsPressed(64), IsHighlighted(Stage.Option12));
+			DrawStick(g, RightStickCenter, state.RightX, state.RightY, IsPressed(128), IsHighlighted(Stage.Option13));
 			DrawDpadArm(g, Stage.Option14, IsPressed(1));
 			DrawDpadArm(g, Stage.Option15, IsPressed(2));
 			DrawDpadArm(g, Stage.Option16, IsPressed(4));
@@ -815,8 +815,8 @@ namespace App.Controls
 
 		private void DrawTriggers(Graphics g)
 		{
-			DrawTrigger(g, leftTriggerRect, state.Category / 255f, StringTable.GetText2(), IsHighlighted(Stage.Option7));
-			DrawTrigger(g, rightTriggerRect, state.Slot / 255f, StringTable.GetText0(), IsHighlighted(Stage.Option8));
+			DrawTrigger(g, leftTriggerRect, state.LeftTrigger / 255f, StringTable.GetText2(), IsHighlighted(Stage.Option7));
+			DrawTrigger(g, rightTriggerRect, state.RightTrigger / 255f, StringTable.GetText0(), IsHighlighted(Stage.Option8));
 		}
 
 		private void DrawTrigger(Graphics g, RectangleF bar, float fill, string label, bool highlighted)
@@ -856,10 +856,10 @@ namespace App.Controls
 			float textWidth = GraphicsHelper.DrawSpacedText(g, text, font, palette.SurfaceAlt, 0f, 0f, GraphicsHelper.ScaleValue(1f), true);
 			GraphicsHelper.DrawSpacedText(g, text, font, palette.SurfaceAlt, barRect.X - textWidth - GraphicsHelper.ScaleValue(10f), barRect.Y + barRect.Height / 2f, GraphicsHelper.ScaleValue(1f), false);
 			GraphicsHelper.FillBorderedRect(g, barRect, palette.Surface, palette.SurfaceAlt, Math.Max(1f, GraphicsHelper.ScaleValue(1.5f)));
-			// Reads the same field as the left stick's horizontal axis. An Angle of 16384 gives
+			// Reads the same field as the left stick's horizontal axis. A LeftX of 16384 gives
 			// 0.5, which fills a quarter of the inner width to the right of centre and shows a
 			// label of 50.
-			float steering = state.Angle / 32767f;
+			float steering = state.LeftX / 32767f;
 			float centerX = barRect.X + barRect.Width / 2f;
 			if (Math.Abs(steering) > 0.003f)
 			{

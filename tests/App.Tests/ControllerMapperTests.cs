@@ -21,9 +21,9 @@ public class ControllerMapperTests
         // Space is A, W accelerates (right trigger), A steers left, in the default layout.
         Hotspot state = Run(mapper, settings, new HashSet<int> { 32, 87, 65 }, 50);
         Assert.Equal(0x1000, state.Flags);
-        Assert.Equal(255, state.Slot);
-        Assert.Equal(0, state.Category);
-        Assert.Equal(-32767, state.Angle);
+        Assert.Equal(255, state.RightTrigger);
+        Assert.Equal(0, state.LeftTrigger);
+        Assert.Equal(-32767, state.LeftX);
 
         // Released, everything returns to neutral.
         state = Run(mapper, settings, new HashSet<int>(), 50);
@@ -36,9 +36,9 @@ public class ControllerMapperTests
         var settings = Settings.Create();   // LineWidth 30: full lock in 0.15 s
         var mapper = new ControllerMapper();
         Hotspot state = Run(mapper, settings, new HashSet<int> { 68 }, 5);
-        Assert.InRange(state.Angle, 9000, 13000);
+        Assert.InRange(state.LeftX, 9000, 13000);
         state = Run(mapper, settings, new HashSet<int> { 68, 65 }, 50);
-        Assert.Equal(-32767, state.Angle);
+        Assert.Equal(-32767, state.LeftX);
     }
 
     [Fact]
@@ -50,8 +50,8 @@ public class ControllerMapperTests
         // button is A and W moves the stick instead of the trigger.
         Hotspot state = Run(mapper, settings, new HashSet<int> { 1, 87 }, 30, Tier.Option2);
         Assert.Equal(0x1000, state.Flags);
-        Assert.Equal(0, state.Slot);
-        Assert.InRange(state.X, 17000, 19000);   // 0.55 of full for the first 0.45 s
+        Assert.Equal(0, state.RightTrigger);
+        Assert.InRange(state.LeftY, 17000, 19000);   // 0.55 of full for the first 0.45 s
     }
 
     [Fact]

@@ -141,8 +141,8 @@ public class MainFormJobsTests
 
                 // The mapping loop finds the wheel; turned the way the first step was taught, it steers that way.
                 Assert.True(MainWindow.Until(() => window.Monitor.isProfileMatched, 5000));
-                Assert.True(MainWindow.Until(() => window.Monitor.LastOutput.Angle < -10000));
-                Assert.Equal(255, window.Monitor.LastOutput.Slot);    // the pedal pressed in step two
+                Assert.True(MainWindow.Until(() => window.Monitor.LastOutput.LeftX < -10000));
+                Assert.Equal(255, window.Monitor.LastOutput.RightTrigger);    // the pedal pressed in step two
             }
         }
         finally

@@ -28,7 +28,7 @@ public class OverlayWindowsTests
     {
         using (var window = new MainWindow())
         {
-            var rows = (List<LocalizedStrings>)window.Call("BuildPopupRows", new Hotspot { Flags = 0x1000, Slot = 255 });
+            var rows = (List<LocalizedStrings>)window.Call("BuildPopupRows", new Hotspot { Flags = 0x1000, RightTrigger = 255 });
             Assert.Equal(12, rows.Count);
             Assert.True(rows[0].isRightToLeft);                 // the accelerator is pressed
             Assert.True(rows[3].isRightToLeft);                 // and A

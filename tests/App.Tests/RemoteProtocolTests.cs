@@ -12,10 +12,10 @@ public class RemoteProtocolTests
         string tag = StringTable.CachedString742();
         Assert.True(StateCodec.TryParse(tag + ",4095,-40000,5,6,40000,300,-1", out Hotspot state));
         Assert.Equal(0x0BFF, state.Flags);       // the guide bit is cleared
-        Assert.Equal(-32767, state.Angle);
-        Assert.Equal(32767, state.Z);
-        Assert.Equal(255, state.Category);
-        Assert.Equal(0, state.Slot);
+        Assert.Equal(-32767, state.LeftX);
+        Assert.Equal(32767, state.RightY);
+        Assert.Equal(255, state.LeftTrigger);
+        Assert.Equal(0, state.RightTrigger);
         Assert.False(StateCodec.TryParse(tag + ",1,2,3,4,5,6", out state));
         Assert.False(StateCodec.TryParse(tag + ",1,2,3,x,5,6,7", out state));
         Assert.True(state.IsEmpty());
@@ -24,10 +24,10 @@ public class RemoteProtocolTests
     [Fact]
     public void MergeKeepsTheStrongerOfEachInput()
     {
-        var keys = new Hotspot { Flags = 1, Angle = -100, X = 50, Category = 10, Slot = 200 };
-        var phone = new Hotspot { Flags = 2, Angle = 90, X = -60, Category = 20, Slot = 100 };
+        var keys = new Hotspot { Flags = 1, LeftX = -100, LeftY = 50, LeftTrigger = 10, RightTrigger = 200 };
+        var phone = new Hotspot { Flags = 2, LeftX = 90, LeftY = -60, LeftTrigger = 20, RightTrigger = 100 };
         Hotspot merged = StateCodec.Merge(keys, phone);
-        Assert.Equal(new Hotspot { Flags = 3, Angle = -100, X = -60, Category = 20, Slot = 200 }, merged);
+        Assert.Equal(new Hotspot { Flags = 3, LeftX = -100, LeftY = -60, LeftTrigger = 20, RightTrigger = 200 }, merged);
     }
 
     [Fact]

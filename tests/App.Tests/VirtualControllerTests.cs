@@ -18,10 +18,9 @@ public class VirtualControllerTests
             {
                 Assert.Equal(Mode.Option0, mode);
                 Assert.Null(detail);
-                var state = new Hotspot { Flags = 0x1010, Angle = -32767, X = 1200, Y = -5, Z = 32767, Category = 40, Slot = 255 };
+                var state = new Hotspot { Flags = 0x1010, LeftX = -32767, LeftY = 1200, RightX = -5, RightY = 32767, LeftTrigger = 40, RightTrigger = 255 };
                 Assert.True(pad.SubmitState(state));
             }
-            // Angle, X, Y, Z feed left X, left Y, right X, right Y; Category the left trigger, Slot the right.
             Assert.Equal("buttons=0x1010 lx=-32767 ly=1200 rx=-5 ry=32767 lt=40 rt=255", File.ReadAllLines(log)[0]);
         }
         finally
