@@ -89,12 +89,12 @@ namespace App
         public static bool TryGetState(int devId, out JoystickState s)
         {
             s = default(JoystickState);
-            JoyPosition ji = new JoyPosition { Size = (uint)Marshal.SizeOf(typeof(JoyPosition)), Flags = ReturnAll | ReturnPovCts };
+            JoyPosition position = new JoyPosition { Size = (uint)Marshal.SizeOf(typeof(JoyPosition)), Flags = ReturnAll | ReturnPovCts };
             try
             {
                 // Any nonzero result, such as an unplugged device, means no state. The catch also
                 // covers winmm failing to load.
-                if (joyGetPosEx(devId, ref ji) != 0)
+                if (joyGetPosEx(devId, ref position) != 0)
                 {
                     return false;
                 }
@@ -104,43 +104,43 @@ namespace App
                 return false;
             }
             s.IsValid = true;
-            s.X = (int)ji.XPos;
-            s.Y = (int)ji.YPos;
-            s.Z = (int)ji.ZPos;
-            s.R = (int)ji.RPos;
-            s.U = (int)ji.UPos;
-            s.V = (int)ji.VPos;
-            s.ButtonBits = ji.Buttons;
+            s.X = (int)position.XPos;
+            s.Y = (int)position.YPos;
+            s.Z = (int)position.ZPos;
+            s.R = (int)position.RPos;
+            s.U = (int)position.UPos;
+            s.V = (int)position.VPos;
+            s.ButtonBits = position.Buttons;
             // Values above 36000, including the centred value, become -1.
-            s.Pov = ji.Pov > 36000u ? -1 : (int)ji.Pov;
+            s.Pov = position.Pov > 36000u ? -1 : (int)position.Pov;
             return true;
         }
 
         // 枚举当前全部游戏手柄。
         public static List<JoystickInfo> GetDevices()
         {
-            List<JoystickInfo> getting = new List<JoystickInfo>();
-            int enumed;
+            List<JoystickInfo> devices = new List<JoystickInfo>();
+            int count;
             try
             {
                 // joyGetNumDevs counts ids the driver supports, not connected devices, so each id
                 // is probed, with the count capped at 16.
-                enumed = Math.Min(16, Math.Max(0, joyGetNumDevs()));
+                count = Math.Min(16, Math.Max(0, joyGetNumDevs()));
             }
             catch (Exception)
             {
-                return getting;
+                return devices;
             }
-            for (int i = 0; i < enumed; i++)
+            for (int i = 0; i < count; i++)
             {
-                JoystickInfo id = GetDeviceInfo(i);
+                JoystickInfo device = GetDeviceInfo(i);
                 // Devices matching StatTables.IsSpecialCode are left out of the list.
-                if (id != null && !StatTables.IsSpecialCode(id.ManufacturerId, id.ProductId))
+                if (device != null && !StatTables.IsSpecialCode(device.ManufacturerId, device.ProductId))
                 {
-                    getting.Add(id);
+                    devices.Add(device);
                 }
             }
-            return getting;
+            return devices;
         }
 
         // 设备元数据（厂商、产品标识与轴范围）；没有接入返回 null。
@@ -165,54 +165,54 @@ namespace App
             {
                 return null;
             }
-            JoystickInfo getting = new JoystickInfo
+            JoystickInfo info = new JoystickInfo
             {
                 Id = devId,
                 ManufacturerId = caps.MfgId,
                 ProductId = caps.ProductIdRaw,
                 ButtonCount = (int)caps.ButtonCount
             };
-            getting.AxisMin[0] = (int)caps.XMin;
-            getting.AxisMax[0] = (int)caps.XMax;
+            info.AxisMin[0] = (int)caps.XMin;
+            info.AxisMax[0] = (int)caps.XMax;
             // X and Y are always marked present; Z, R, U and V follow the caps bits.
-            getting.AxisPresent[0] = true;
-            getting.AxisMin[1] = (int)caps.YMin;
-            getting.AxisMax[1] = (int)caps.YMax;
-            getting.AxisPresent[1] = true;
-            getting.AxisMin[2] = (int)caps.ZMin;
-            getting.AxisMax[2] = (int)caps.ZMax;
-            getting.AxisPresent[2] = (caps.Caps & HasZ) != 0;
-            getting.AxisMin[3] = (int)caps.RMin;
-            getting.AxisMax[3] = (int)caps.RMax;
-            getting.AxisPresent[3] = (caps.Caps & HasR) != 0;
-            getting.AxisMin[4] = (int)caps.UMin;
-            getting.AxisMax[4] = (int)caps.UMax;
-            getting.AxisPresent[4] = (caps.Caps & HasU) != 0;
-            getting.AxisMin[5] = (int)caps.VMin;
-            getting.AxisMax[5] = (int)caps.VMax;
-            getting.AxisPresent[5] = (caps.Caps & HasV) != 0;
+            info.AxisPresent[0] = true;
+            info.AxisMin[1] = (int)caps.YMin;
+            info.AxisMax[1] = (int)caps.YMax;
+            info.AxisPresent[1] = true;
+            info.AxisMin[2] = (int)caps.ZMin;
+            info.AxisMax[2] = (int)caps.ZMax;
+            info.AxisPresent[2] = (caps.Caps & HasZ) != 0;
+            info.AxisMin[3] = (int)caps.RMin;
+            info.AxisMax[3] = (int)caps.RMax;
+            info.AxisPresent[3] = (caps.Caps & HasR) != 0;
+            info.AxisMin[4] = (int)caps.UMin;
+            info.AxisMax[4] = (int)caps.UMax;
+            info.AxisPresent[4] = (caps.Caps & HasU) != 0;
+            info.AxisMin[5] = (int)caps.VMin;
+            info.AxisMax[5] = (int)caps.VMax;
+            info.AxisPresent[5] = (caps.Caps & HasV) != 0;
             for (int i = 0; i < 6; i++)
             {
                 // An empty or inverted range is replaced by 0..0xFFFF, so GetAxisRange then yields
                 // 65535.
-                if (getting.AxisMax[i] <= getting.AxisMin[i])
+                if (info.AxisMax[i] <= info.AxisMin[i])
                 {
-                    getting.AxisMin[i] = 0;
-                    getting.AxisMax[i] = 0xFFFF;
+                    info.AxisMin[i] = 0;
+                    info.AxisMax[i] = 0xFFFF;
                 }
             }
-            getting.ProductName = idToName(getting.ManufacturerId, getting.ProductId, caps.ProductName);
-            return getting;
+            info.ProductName = ResolveProductName(info.ManufacturerId, info.ProductId, caps.ProductName);
+            return info;
         }
 
-        private static string idToName(int VID, int PID, string oemProduct)
+        private static string ResolveProductName(int vid, int pid, string oemProduct)
         {
-            string registry = StatTables.LookupText(VID, PID);
-            if (registry != null)
+            string known = StatTables.LookupText(vid, pid);
+            if (known != null)
             {
-                return registry;
+                return known;
             }
-            string tag = StringTable.LoadString779() + VID.ToString(StringTable.GetText203(), CultureInfo.InvariantCulture) + StringTable.LoadString780() + PID.ToString(StringTable.GetText203(), CultureInfo.InvariantCulture);
+            string tag = StringTable.LoadString779() + vid.ToString(StringTable.GetText203(), CultureInfo.InvariantCulture) + StringTable.LoadString780() + pid.ToString(StringTable.GetText203(), CultureInfo.InvariantCulture);
             // The current user hive is tried before the machine hive; a registry error moves on to
             // the next hive.
             foreach (RegistryKey hive in new RegistryKey[] { Registry.CurrentUser, Registry.LocalMachine })
@@ -240,17 +240,17 @@ namespace App
             }
             // The last resort is a name built from the two ids, formatted the same way as the
             // registry key.
-            return StringTable.LoadString783() + VID.ToString(StringTable.GetText203(), CultureInfo.InvariantCulture) + StringTable.GetText204() + PID.ToString(StringTable.GetText203(), CultureInfo.InvariantCulture) + StringTable.LoadString784();
+            return StringTable.LoadString783() + vid.ToString(StringTable.GetText203(), CultureInfo.InvariantCulture) + StringTable.GetText204() + pid.ToString(StringTable.GetText203(), CultureInfo.InvariantCulture) + StringTable.LoadString784();
         }
 
         // 返回 (vid, pid) 对应的设备编号，设备已拔出时返回 -1。
-        public static int FindDeviceId(int VID, int PID)
+        public static int FindDeviceId(int vid, int pid)
         {
-            foreach (JoystickInfo id in GetDevices())
+            foreach (JoystickInfo device in GetDevices())
             {
-                if (id.ManufacturerId == VID && id.ProductId == PID)
+                if (device.ManufacturerId == vid && device.ProductId == pid)
                 {
-                    return id.Id;
+                    return device.Id;
                 }
             }
             return -1;

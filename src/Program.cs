@@ -4,7 +4,7 @@ using Localization;
 namespace App
 {
     /// <summary>
-    /// Program giriş noktası.
+    /// Program entry point.
     /// </summary>
     static class Program
     {
@@ -36,9 +36,9 @@ namespace App
                 System.Windows.Forms.Application.EnableVisualStyles();
                 System.Windows.Forms.Application.SetCompatibleTextRenderingDefault(false);
                 // Handlers are attached before any form is created, so startup failures also reach
-                // Sh.
-                System.Windows.Forms.Application.ThreadException += Ex;
-                AppDomain.CurrentDomain.UnhandledException += Ue;
+                // ShowCrash.
+                System.Windows.Forms.Application.ThreadException += OnThreadException;
+                AppDomain.CurrentDomain.UnhandledException += OnUnhandledException;
 
                 if (!System.IO.File.Exists(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, StringTable.CachedString753())))
                 {
@@ -51,10 +51,10 @@ namespace App
             }
         }
 
-        static void Ex(object sender, System.Threading.ThreadExceptionEventArgs e) { Sh(e.Exception); }
-        static void Ue(object sender, UnhandledExceptionEventArgs e) { Sh(e.ExceptionObject as Exception); }
+        static void OnThreadException(object sender, System.Threading.ThreadExceptionEventArgs e) { ShowCrash(e.Exception); }
+        static void OnUnhandledException(object sender, UnhandledExceptionEventArgs e) { ShowCrash(e.ExceptionObject as Exception); }
 
-        static void Sh(Exception ex)
+        static void ShowCrash(Exception ex)
         {
             // Runs inside crash handlers, so its own failure is swallowed.
             try
@@ -64,7 +64,7 @@ namespace App
             catch (Exception) { }
         }
 
-        /// <summary>Önceki çalışmalardan kalan geçici klasörleri siler.</summary>
+        /// <summary>Deletes the temporary folders left over from earlier runs.</summary>
         static void CleanupPreviousVersionPedalDlls()
         {
             try
@@ -73,7 +73,6 @@ namespace App
                 if (!System.IO.Directory.Exists(root)) return;
                 foreach (string d in System.IO.Directory.GetDirectories(root, StringTable.CachedString757()))
                     try { System.IO.Directory.Delete(d, true); } catch (Exception) { }
-                // Kök boş kaldıysa onu da kaldır.
                 try
                 {
                     // The root is removed only when nothing is left in it.
