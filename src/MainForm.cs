@@ -3476,7 +3476,7 @@ namespace App
 
         private void OnRumble(byte largeMotor, byte smallMotor)
         {
-            webHost?.SetLastPosition(largeMotor, smallMotor);
+            webHost?.SetRumble(largeMotor, smallMotor);
         }
 
         private void OnInstallerExited(object sender, EventArgs e)

@@ -89,7 +89,7 @@ namespace App
             {
                 // Stale after 0.6 s without a state or name message; with a Frequency of
                 // 10,000,000 the limit is 6,000,000 ticks.
-                if (current == null || current.IsClosed || pedalAge.ElapsedTicks - pedalAge_lastWrite > PedalStaleSeconds * Stopwatch.Frequency)
+                if (current == null || current.IsClosed || pedalAge.ElapsedTicks - pedalWrittenAt > PedalStaleSeconds * Stopwatch.Frequency)
                 {
                     p = default(Hotspot);
                     return false;
@@ -99,21 +99,21 @@ namespace App
             }
         }
 
-        long pedalAge_lastWrite;
+        long pedalWrittenAt;
 
-        byte lastPC = 0xFF, lastBP = 0xFF;
+        byte lastLargeMotor = 0xFF, lastSmallMotor = 0xFF;
 
         /// <summary>Mobil istemciye iki bayt yollar; yalnızca değer değiştiğinde.</summary>
-        public void SetLastPosition(byte peg, byte brh)
+        public void SetRumble(byte largeMotor, byte smallMotor)
         {
             // 0xFF, 0xFF is the "nothing sent yet" value. The cache is updated even with no phone
             // connected.
-            if (peg == lastPC && brh == lastBP) return;
-            lastPC = peg; lastBP = brh;
+            if (largeMotor == lastLargeMotor && smallMotor == lastSmallMotor) return;
+            lastLargeMotor = largeMotor; lastSmallMotor = smallMotor;
 
             WebSocketConnection c;
             lock (sync) c = current;
-            if (c != null) c.SendText(StringTable.CachedString709() + peg.ToString(CultureInfo.InvariantCulture) + StringTable.GetText149() + brh.ToString(CultureInfo.InvariantCulture));
+            if (c != null) c.SendText(StringTable.CachedString709() + largeMotor.ToString(CultureInfo.InvariantCulture) + StringTable.GetText149() + smallMotor.ToString(CultureInfo.InvariantCulture));
         }
 
         void AcceptLoop()
@@ -173,13 +173,13 @@ namespace App
                     // The swap, the state reset and the fresh timestamp happen under one lock, so
                     // TryGetState reports the default state, not stale data from the previous
                     // phone.
-                    lock (sync) { old = current; current = conn; pedal = default(Hotspot); pedalAge_lastWrite = pedalAge.ElapsedTicks; }
+                    lock (sync) { old = current; current = conn; pedal = default(Hotspot); pedalWrittenAt = pedalAge.ElapsedTicks; }
                     // The old connection is told and closed outside the lock; its own HandleClient
                     // then finds it is no longer current and leaves the new one alone.
                     if (old != null) { old.SendText(StringTable.CachedString717()); old.Close(); }
-                    // Resetting the cache makes the next SetLastPosition call reach the new phone
+                    // Resetting the cache makes the next SetRumble call reach the new phone
                     // even when the values have not changed.
-                    lastPC = 0xFF; lastBP = 0xFF;
+                    lastLargeMotor = 0xFF; lastSmallMotor = 0xFF;
                     conn.SendText(StringTable.CachedString718());
                     Interlocked.Increment(ref ConnectionCount);
                     ReceiveLoop(conn);
@@ -294,7 +294,7 @@ namespace App
                 Hotspot ps;
                 if (!StateCodec.TryParse(msg, out ps)) return;
                 // Updates from a connection that has since been replaced are dropped.
-                lock (sync) { if (!ReferenceEquals(current, conn)) return; pedal = ps; pedalAge_lastWrite = pedalAge.ElapsedTicks; }
+                lock (sync) { if (!ReferenceEquals(current, conn)) return; pedal = ps; pedalWrittenAt = pedalAge.ElapsedTicks; }
             }
             else if (msg[0] == 'n' && msg.Length > 2) // "n:<isim>"
             {
@@ -304,7 +304,7 @@ namespace App
                 ClientName = name.Length > 24 ? name.Substring(0, 24) : name;
                 // A name message also refreshes the timestamp, so the last state stays valid while
                 // names keep arriving.
-                lock (sync) { if (ReferenceEquals(current, conn)) { pedalAge_lastWrite = pedalAge.ElapsedTicks; } }
+                lock (sync) { if (ReferenceEquals(current, conn)) { pedalWrittenAt = pedalAge.ElapsedTicks; } }
             }
         }
 
@@ -416,7 +416,7 @@ namespace App
                 if (payload.Length < 126) { f[1] = (byte)payload.Length; hl = 2; }
                 else { f[1] = 126; f[2] = (byte)(payload.Length >> 8); f[3] = (byte)payload.Length; hl = 4; }
                 Array.Copy(payload, 0, f, hl, payload.Length);
-                // The lock serializes writes from SetLastPosition's caller and from the receive
+                // The lock serializes writes from SetRumble's caller and from the receive
                 // thread's ping and close replies.
                 lock (wlock) Stream.Write(f, 0, hl + payload.Length);
             }
