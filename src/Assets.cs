@@ -6,7 +6,7 @@ using Localization;
 
 namespace App
 {
-    /// <summary>Mobil sayfayı ve izin verilen dosyaları gömülü kaynaklardan yükler.</summary>
+    /// <summary>Loads the phone page and the allowed files from the embedded resources.</summary>
     static class Assets
     {
         static string page;

@@ -6,7 +6,7 @@ using System.Drawing.Text;
 
 namespace App
 {
-    // GDI+ 渲染帮助：DPI 缩放、文字绘制与度量、矩形与箭头图元。
+    // GDI+ drawing helpers: DPI scaling, text drawing and measuring, rectangle and arrow shapes.
     internal static class GraphicsHelper
     {
         /// <summary>
@@ -23,7 +23,7 @@ namespace App
             return value * ScaleFactor;
         }
 
-        // 排版格式：GenericTypographic + MeasureTrailingSpaces + NoWrap，不做截断。
+        // Text format: GenericTypographic + MeasureTrailingSpaces + NoWrap, with no trimming.
         private static readonly StringFormat GraphicsTextFmt = BuildTextFormat();
 
         /// <summary>
@@ -38,7 +38,7 @@ namespace App
             return fmt;
         }
 
-        // 切换绘制场景时调用一次，后续图元继承整套质量设置。
+        // Called once when a drawing pass starts; later shapes inherit the whole set of quality settings.
         public static void EnableQualityRendering(Graphics g)
         {
             g.SmoothingMode = SmoothingMode.AntiAlias;
@@ -53,12 +53,12 @@ namespace App
             {
                 return 0f;
             }
-            // 使用 GenericTypographic 排版 + MeasureTrailingSpaces 标志，量出的宽度含行尾空格且无额外排版留白。
+            // GenericTypographic layout with the MeasureTrailingSpaces flag: the width includes trailing spaces and no extra layout padding.
             return g.MeasureString(text, font, PointF.Empty, GraphicsTextFmt).Width;
         }
 
-        // 字体的 Ascent 基线位移。GenericTypographic 的 DrawString 以 EM 框顶部
-        // 为锚点，需要用此值把墨水区顶部补位到锚点，达到精确居中的目的。
+        // The font's ascent offset. GenericTypographic DrawString anchors at the top of the em box,
+        // so this value moves the top of the ink area onto the anchor for exact centring.
         private static float Ascent(Font font)
         {
             FontFamily ff = font.FontFamily;
@@ -103,7 +103,7 @@ namespace App
                     x = rect.Right - width;
                     break;
             }
-            // 按字号估算墨水区并在矩形内垂直居中，再扣除 GenericTypographic 锚点处的 Ascent。
+            // Estimates the ink area from the font size, centres it vertically in the rectangle, then subtracts the ascent at the GenericTypographic anchor.
             float y = rect.Y + rect.Height / 2f + font.Size * 0.7f / 2f - Ascent(font);
             using (SolidBrush brush = new SolidBrush(color))
             {
@@ -112,7 +112,7 @@ namespace App
             return width;
         }
 
-        // 逐字绘制，每个字符之后追加固定间距；返回不含末尾间距的总宽度。
+        // Draws character by character with a fixed spacing after each; returns the total width without the trailing spacing.
         public static float DrawSpacedText(Graphics g, string text, Font font, Color color, float xStart, float baselineY, float spacing, bool measureOnly = false)
         {
             if (string.IsNullOrEmpty(text)) return 0f;
@@ -234,7 +234,7 @@ namespace App
             g.SmoothingMode = save;
         }
 
-        // 带投影的标签：宽度随文字伸缩，返回含投影偏移的总宽度。
+        // A label with a drop shadow: its width follows the text; returns the total width including the shadow offset.
         public static float DrawLabel(Graphics g, string text, float x, float y, float height, bool measureOnly = false)
         {
             ThemePalette th = ThemeManager.CurrentPalette;
@@ -294,7 +294,7 @@ namespace App
 
         public static float ScaleFactor = 1f;
 
-        // 箭头：以 (0,-1) 为尖端的单位图形，先旋转 steps 次 90°，再按 size 缩放并平移到 (cx, cy)。
+        // Arrow: a unit shape with its tip at (0,-1), turned steps times by 90°, then scaled by size and moved to (cx, cy).
         public static void DrawRotatedArrow(Graphics g, float cx, float cy, float size, Color color, float width, int steps)
         {
             // Each step maps (px, py) to (-py, px), a 90° clockwise turn on screen with y down.

@@ -8,10 +8,10 @@ using System.Runtime.InteropServices;
 
 namespace App
 {
-    // winmm.dll 游戏手柄接口封装：枚举当前设备，读取能力信息与基本输入状态。
+    // Wrapper for the winmm.dll joystick interface: lists the current devices, reads their capabilities and basic input state.
     //
-    // 设备显示名依次取：内置名录、注册表（当前用户、本机）中登记的产品名、驱动自述名，
-    // 最后退到厂商/产品标识拼接。
+    // The display name is taken, in order, from the built-in list, the product name registered in the registry (current user, then machine), the name the driver reports,
+    // and last a name built from the vendor and product ids.
     internal static class Joystick
     {
         /// <summary>
@@ -85,7 +85,7 @@ namespace App
             public string OemDriver;
         }
 
-        // 读取设备当前状态；设备不可用时返回 false。
+        // Reads the current device state; returns false when the device is not available.
         public static bool TryGetState(int devId, out JoystickState s)
         {
             s = default(JoystickState);
@@ -116,7 +116,7 @@ namespace App
             return true;
         }
 
-        // 枚举当前全部游戏手柄。
+        // Lists all current joysticks.
         public static List<JoystickInfo> GetDevices()
         {
             List<JoystickInfo> devices = new List<JoystickInfo>();
@@ -143,7 +143,7 @@ namespace App
             return devices;
         }
 
-        // 设备元数据（厂商、产品标识与轴范围）；没有接入返回 null。
+        // Device metadata (vendor and product ids, axis ranges); null when not connected.
         public static JoystickInfo GetDeviceInfo(int devId)
         {
             JoyCaps caps = default(JoyCaps);
@@ -243,7 +243,7 @@ namespace App
             return StringTable.LoadString783() + vid.ToString(StringTable.GetText203(), CultureInfo.InvariantCulture) + StringTable.GetText204() + pid.ToString(StringTable.GetText203(), CultureInfo.InvariantCulture) + StringTable.LoadString784();
         }
 
-        // 返回 (vid, pid) 对应的设备编号，设备已拔出时返回 -1。
+        // Returns the device id for (vid, pid), or -1 once the device is unplugged.
         public static int FindDeviceId(int vid, int pid)
         {
             foreach (JoystickInfo device in GetDevices())

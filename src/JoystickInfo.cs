@@ -2,7 +2,7 @@ using System;
 
 namespace App
 {
-    // 游戏手柄的元数据快照：设备编号、厂商/产品标识、显示名、按键数与各轴范围。
+    // A snapshot of joystick metadata: device id, vendor and product ids, display name, button count and axis ranges.
     internal sealed class JoystickInfo
     {
         public int Id;
@@ -11,7 +11,7 @@ namespace App
         public string ProductName;
         public int ButtonCount;
 
-        // 六轴（X、Y、Z、R、U、V）的取值下界、上界及是否存在。
+        // Lower and upper bounds of the six axes (X, Y, Z, R, U, V) and whether each is present.
         public int[] AxisMin = new int[6];
         public int[] AxisMax = new int[6];
         public bool[] AxisPresent = new bool[6];

@@ -2,8 +2,8 @@ using Localization;
 
 namespace App
 {
-    // 设备实时状态快照；
-    // IsValid 为 true 时 X..V 为六轴原始值、ButtonBits 为按键位域、Pov 为百分之一度的角度或 -1。
+    // A snapshot of the live device state;
+    // when IsValid is true, X..V are the raw values of the six axes, ButtonBits the button bit field, and Pov an angle in hundredths of a degree or -1.
     public struct JoystickState
     {
         public bool IsValid;
@@ -12,7 +12,7 @@ namespace App
         public uint ButtonBits;
         public int Pov;
 
-        // 按轴序号 (0..5) 取当帧数值。
+        // Returns the current frame's value of an axis by index (0..5).
         public int GetAxis(int kind)
         {
             // Indices outside 0..5 read as 0.
@@ -125,7 +125,7 @@ namespace App
         }
     }
 
-    // 方向键（POV）的按键标识，与 1..32 的普通按键编号并列。
+    // Button codes for the hat switch (POV), alongside the plain button numbers 1..32.
     public static class PovDirections
     {
         public const int PovNorth = 101;

@@ -13,8 +13,8 @@ using Localization;
 namespace App
 {
     /// <summary>
-    /// Sunucu tarafı: HTTP ile mobil arayüzü sunar, aynı portta WebSocket yükseltmesi yapılan
-    /// bağlantıyı tek aktif mobil istemci olarak alır ve ondan gelen durum mesajlarını saklar.
+    /// Server side: serves the phone interface over HTTP, takes the connection upgraded to a WebSocket on the
+    /// same port as the one active phone client, and keeps the state messages that come from it.
     /// </summary>
     sealed class WebSocketHost : IDisposable
     {
@@ -24,12 +24,12 @@ namespace App
         TcpListener listener;
         Thread listenThread;
         volatile bool running;
-        WebSocketConnection current;                 // aynı anda tek aktif mobil bağlantı
+        WebSocketConnection current;                 // one active phone connection at a time
         Hotspot pedal;
         readonly Stopwatch pedalAge = Stopwatch.StartNew();
         const double PedalStaleSeconds = 0.6;
 
-        volatile int actualPort;       // fiilen dinlenen port
+        volatile int actualPort;       // the port actually listened on
         string secretPath;
 
         public int GetPort()      { return actualPort; }
@@ -82,7 +82,7 @@ namespace App
             lock (sync) return current != null && !current.IsClosed;
         }
 
-        /// <summary>Bağlantı yoksa ya da son alınan durum 0.6 sn'den eskiyse false döner.</summary>
+        /// <summary>Returns false when there is no connection or the last state received is older than 0.6 s.</summary>
         public bool TryGetState(out Hotspot p)
         {
             lock (sync)
@@ -103,7 +103,7 @@ namespace App
 
         byte lastLargeMotor = 0xFF, lastSmallMotor = 0xFF;
 
-        /// <summary>Mobil istemciye iki bayt yollar; yalnızca değer değiştiğinde.</summary>
+        /// <summary>Sends two bytes to the phone client, only when a value changes.</summary>
         public void SetRumble(byte largeMotor, byte smallMotor)
         {
             // 0xFF, 0xFF is the "nothing sent yet" value. The cache is updated even with no phone
@@ -145,7 +145,7 @@ namespace App
                 HttpRequest req = HttpRequest.ReadRequest(st);
                 if (req == null) return;
 
-                string prefix = StringTable.GetText155() + this.GetPathPrefix();  // gizli yol
+                string prefix = StringTable.GetText155() + this.GetPathPrefix();  // secret path
                 string pathPart = req.Path;
                 int q = pathPart.IndexOf('?');
                 if (q >= 0) pathPart = pathPart.Substring(0, q);
@@ -238,7 +238,7 @@ namespace App
             st.Flush();
         }
 
-        /// <summary>Mobil istemciden gelen WebSocket metin/ping/kapama çerçevelerini okur.</summary>
+        /// <summary>Reads the WebSocket text, ping and close frames from the phone client.</summary>
         void ReceiveLoop(WebSocketConnection conn)
         {
             Stream st = conn.Stream;
@@ -257,7 +257,7 @@ namespace App
                     if (!ReadAll(st, head, 2, 2)) return;
                     len = (head[2] << 8) | head[3];
                 }
-                else if (len == 127) return; // istemciden küçük mesajlar bekleniyor
+                else if (len == 127) return; // the client is expected to send small messages
 
                 // Payloads over the 2048-byte buffer end the connection instead of being split.
                 if (len > rb.Length) return;
@@ -296,7 +296,7 @@ namespace App
                 // Updates from a connection that has since been replaced are dropped.
                 lock (sync) { if (!ReferenceEquals(current, conn)) return; pedal = ps; pedalWrittenAt = pedalAge.ElapsedTicks; }
             }
-            else if (msg[0] == 'n' && msg.Length > 2) // "n:<isim>"
+            else if (msg[0] == 'n' && msg.Length > 2) // "n:<name>"
             {
                 // Skips the leading letter and one separator character; the trimmed name is cut to
                 // 24 characters.
@@ -322,8 +322,8 @@ namespace App
             return true;
         }
 
-        /// <summary>Cihazın özel IPv4 adresleri (10.x, 172.16–31.x, 192.168.x, 100.64–127.x);
-        /// önce varsayılan yolun yerel adresi.</summary>
+        /// <summary>The device's private IPv4 addresses (10.x, 172.16–31.x, 192.168.x, 100.64–127.x);
+        /// the default route's local address first.</summary>
         public static List<string> GetLocalAddresses()
         {
             List<string> list = new List<string>();
@@ -390,7 +390,7 @@ namespace App
         }
     }
 
-    /// <summary>Bir mobil istemciyle WebSocket bağlantısı.</summary>
+    /// <summary>A WebSocket connection with a phone client.</summary>
     sealed class WebSocketConnection
     {
         readonly TcpClient tcp;
@@ -402,7 +402,7 @@ namespace App
 
         public void SendText(string s) { SendFrame(0x1, Encoding.UTF8.GetBytes(s)); }
 
-        // Sunucudan istemciye: MASKESİZ çerçeve (RFC 6455).
+        // Server to client: an UNMASKED frame (RFC 6455).
         public void SendFrame(int opcode, byte[] payload)
         {
             if (IsClosed) return;
@@ -426,7 +426,7 @@ namespace App
         public void Close() { if (IsClosed) return; IsClosed = true; try { tcp.Close(); } catch { } }
     }
 
-    /// <summary>Bir HTTP isteği (sunucunun ihtiyaç duyduğu kadar).</summary>
+    /// <summary>An HTTP request (as much of it as the server needs).</summary>
     sealed class HttpRequest
     {
         public string Method = StringTable.GetText177();
@@ -472,7 +472,7 @@ namespace App
         }
     }
 
-    /// <summary>Mobil istemciden gelen durum mesajını çözer ve iki durumu birleştirir.</summary>
+    /// <summary>Decodes the state message from the phone client and merges two states.</summary>
     public static class StateCodec
     {
         public static bool TryParse(string msg, out Hotspot p)

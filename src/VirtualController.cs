@@ -6,16 +6,16 @@ using System;
 
 namespace App
 {
-    // ViGEmBus 抽象层：把 Nefarius.ViGEm.Client 接口收口在类内部。
-    // 每一操作加锁，使 SubmitReport 与 Connect/Disconnect 之间保持互斥。
+    // ViGEmBus layer: keeps the Nefarius.ViGEm.Client interface inside this class.
+    // Every operation takes the lock, so SubmitReport and Connect/Disconnect exclude each other.
     internal sealed class VirtualController : IDisposable
     {
-        // ViGEmClient 持有驱动设备句柄；IXbox360Controller 持插槽与 XUSB 状态。
+        // ViGEmClient holds the driver device handle; IXbox360Controller holds the slot and the XUSB state.
         private ViGEmClient _client;
         private IXbox360Controller _pad;
         private readonly object _sync = new object();
 
-        // 接收来自虚拟手柄的反馈震动（大马达、小马达）。
+        // Receives rumble feedback from the virtual pad (large motor, small motor).
         public Action<byte, byte> RumbleCallback;
 
         /// <summary>
@@ -24,7 +24,7 @@ namespace App
         /// </summary>
         private VirtualController() {}
 
-        // 创建并连接虚拟手柄；驱动状态与失败文案由 out 给出。
+        // Creates and connects the virtual pad; the driver state and failure text come back through out.
         public static VirtualController TryConnect(out Mode state, out string detail)
         {
             try
@@ -95,7 +95,7 @@ namespace App
             return back;
         }
 
-        // 把一帧输出状态提交给虚拟手柄；失败返回 false。
+        // Submits one frame of output state to the virtual pad; returns false on failure.
         public bool SubmitState(Hotspot d)
         {
             lock (_sync)
@@ -125,7 +125,7 @@ namespace App
             }
         }
 
-        // 释放驱动端插槽；对象随后作废。
+        // Releases the slot on the driver side; the object is unusable afterwards.
         public void Dispose()
         {
             lock (_sync)

@@ -2,8 +2,8 @@ using Localization;
 
 namespace App.Controls
 {
-    // 按键绑定：设备编号、控件编号、上限与是否反向；
-    // ToString 以分隔符拼接各字段。
+    // Button binding: device number, control number, limit and whether it is inverted;
+    // ToString joins the fields with a separator.
     public struct ButtonBinding
     {
         public int Device;
@@ -25,7 +25,7 @@ namespace App.Controls
         }
     }
 
-    // 轴绑定：设备编号、轴序号与偏移。
+    // Axis binding: device number, axis index and offset.
     public struct AxisBinding
     {
         public int Device;

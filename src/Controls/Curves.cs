@@ -5,7 +5,7 @@ namespace App.Controls;
 public static class Curves
 {
     /// <summary>
-    /// Convertit une valeur physique en valeur normalisée (−1.0 … +1.0).
+    /// Converts a physical value into a normalized value (−1.0 … +1.0).
     /// </summary>
     public static float ScoreByPosition(int raw, Settings settings)
     {
@@ -20,11 +20,11 @@ public static class Curves
 
         // This is a scale factor, not a cut-off. HoldTime 15 with FadeTime 30 gives 0.5, and the
         // divisor never drops below 30.
-        float deadZone = (float)settings.HoldTime / Math.Max(30, settings.FadeTime);
-        return ApplyCurve(ControllerMapper.Clamp(normalized * deadZone, -1f, 1f), settings.Threshold);
+        float scale = (float)settings.HoldTime / Math.Max(30, settings.FadeTime);
+        return ApplyCurve(ControllerMapper.Clamp(normalized * scale, -1f, 1f), settings.Threshold);
     }
 
-    /// <summary>Courbe non linéaire appliquée à la valeur.</summary>
+    /// <summary>Non-linear curve applied to the value.</summary>
     public static float ApplyCurve(float gx, int strength)
     {
         if (strength <= 0 || gx == 0f) return gx;
