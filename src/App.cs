@@ -75,11 +75,7 @@ namespace App
         public bool EnableHints = true;
         public bool ShowBorder = false;
         public string ProfileCode = Localization.StringTable.GetText177();
-        /// <summary>
-        /// Parse uses 47610 literally as its fallback, so a new default here must be changed there
-        /// too.
-        /// </summary>
-        public int Port = 47610;
+        public int Port = WebSocketHost.DefaultPort;
 
         public bool IsAlternateLayout() { return Layout == global::App.Controls.Status.Option2; }
 
@@ -364,8 +360,8 @@ namespace App
                         // Out-of-range numbers are first clamped to 0..65535, then anything
                         // outside 1024..65000 falls back. For example, "80" gives 47610 and
                         // "70000" clamps to 65535, which also gives 47610.
-                        int port = ParseClamped(value, 47610, 0, 65535);
-                        result.Port = port >= 1024 && port <= 65000 ? port : 47610;
+                        int port = ParseClamped(value, WebSocketHost.DefaultPort, 0, 65535);
+                        result.Port = port >= 1024 && port <= 65000 ? port : WebSocketHost.DefaultPort;
                         break;
                     // Unknown keys go to the override rows first; only keys they reject are tried
                     // as bindings.

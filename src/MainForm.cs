@@ -528,7 +528,7 @@ namespace App
         /// </summary>
         private void LayoutControls()
         {
-            headerBadge.Bounds = new Rectangle(0, 0, S(1200f), S(102f));
+            headerBadge.Bounds = new Rectangle(0, 0, S(DesignWidth), S(AvatarBadge.StripHeight));
             LayoutMetrics metrics = default(LayoutMetrics);
             metrics.Top = S(26f);
             metrics.Height = S(49f);
@@ -541,7 +541,7 @@ namespace App
             PlaceFromRight(newProfileButton, 108f, ref metrics);
             PlaceFromRight(themeButton, 116f, ref metrics);
             PlaceFromRight(profileHeader, 300f, ref metrics);
-            statusLink.Bounds = new Rectangle(0, S(102f), S(1200f), S(39f));
+            statusLink.Bounds = new Rectangle(0, S(AvatarBadge.StripHeight), S(DesignWidth), S(39f));
 
             float top = 157f;
             float bottom = 789f;
@@ -555,7 +555,7 @@ namespace App
             previewCard.Bounds = new Rectangle(S(21f), S(top), S(leftWidth), S(previewHeight));
             settingsCard.Bounds = new Rectangle(S(21f), S(top + previewHeight + 16f), S(leftWidth), S(settingsHeight));
             bindingsCard.Bounds = new Rectangle(S(rightLeft), S(top), S(rightWidth), S(bottom - top));
-            footerBar.Bounds = new Rectangle(0, S(806f), S(1200f), S(34f));
+            footerBar.Bounds = new Rectangle(0, S(806f), S(DesignWidth), S(34f));
 
             Rectangle previewArea = previewCard.ContentBounds();
             // With the notice hidden its height is 0, and the key hints and car panel take the

@@ -259,9 +259,9 @@ namespace App.Controls
 			// floor keeps the scale positive when the margins are wider than the control. For a
 			// 900×600 control with ScaleValue returning its input: available width is 768 and
 			// height 530, giving ratios 1.061 and 1.041, so the scale is 1.041.
-			scale = Math.Max(0.05f, Math.Min(availableWidth / 724f, availableHeight / 509f));
-			float bodyWidth = 724f * scale;
-			float bodyHeight = 509f * scale;
+			scale = Math.Max(0.05f, Math.Min(availableWidth / BaseWidth, availableHeight / BaseHeight));
+			float bodyWidth = BaseWidth * scale;
+			float bodyHeight = BaseHeight * scale;
 			bodyRect = new RectangleF((Width - bodyWidth) / 2f, top + (availableHeight - bodyHeight) / 2f, bodyWidth, bodyHeight);
 			float barWidth = GraphicsHelper.ScaleValue(16f);
 			float barHeight = Math.Max(GraphicsHelper.ScaleValue(60f), bodyHeight * 0.4f);
@@ -297,8 +297,8 @@ namespace App.Controls
 		/// </summary>
 		private RectangleF GetDpadRect(Stage part)
 		{
-			float halfWidth = 19f;
-			float armLength = 50f;
+			float halfWidth = DpadHalfWidth;
+			float armLength = DpadArmLength;
 			float x;
 			float y;
 			float width;
@@ -396,11 +396,11 @@ namespace App.Controls
 					return part;
 				}
 			}
-			if (IsInCircle(LeftStickCenter, 67f, ref x, ref y))
+			if (IsInCircle(LeftStickCenter, StickRadius, ref x, ref y))
 			{
 				return Stage.Option12;
 			}
-			if (IsInCircle(RightStickCenter, 67f, ref x, ref y))
+			if (IsInCircle(RightStickCenter, StickRadius, ref x, ref y))
 			{
 				return Stage.Option13;
 			}
@@ -619,9 +619,9 @@ namespace App.Controls
 			DrawDpadArm(g, Stage.Option15, IsPressed(2));
 			DrawDpadArm(g, Stage.Option16, IsPressed(4));
 			DrawDpadArm(g, Stage.Option17, IsPressed(8));
-			DrawRoundButton(g, BackButtonCenter, 16.8f, IsPressed(32), IsHighlighted(Stage.Option9));
-			DrawRoundButton(g, StartButtonCenter, 16.8f, IsPressed(16), IsHighlighted(Stage.Option10));
-			DrawRoundButton(g, GuideButtonCenter, 28.6f, IsPressed(1024), IsHighlighted(Stage.Option11));
+			DrawRoundButton(g, BackButtonCenter, SmallButtonRadius, IsPressed(32), IsHighlighted(Stage.Option9));
+			DrawRoundButton(g, StartButtonCenter, SmallButtonRadius, IsPressed(16), IsHighlighted(Stage.Option10));
+			DrawRoundButton(g, GuideButtonCenter, GuideButtonRadius, IsPressed(1024), IsHighlighted(Stage.Option11));
 			DrawFaceButton(g, BottomButtonCenter, palette.Overlay, StringTable.GetText10(), IsPressed(4096), IsHighlighted(Stage.Option1));
 			DrawFaceButton(g, RightButtonCenter, palette.OverlayAlt, StringTable.GetText12(), IsPressed(8192), IsHighlighted(Stage.Option2));
 			DrawFaceButton(g, LeftButtonCenter, palette.Tooltip, StringTable.GetText14(), IsPressed(16384), IsHighlighted(Stage.Option3));
@@ -651,7 +651,7 @@ namespace App.Controls
 		private void DrawFaceButton(Graphics g, PointF point, Color button, string label, bool pressed, bool highlighted)
 		{
 			PointF center = ToScreen(point);
-			float radius = ScaleBy(24.3f);
+			float radius = ScaleBy(FaceButtonRadius);
 			if (pressed)
 			{
 				using (GraphicsPath path = new GraphicsPath())
@@ -738,8 +738,8 @@ namespace App.Controls
 			float axisX = x / 32767f;
 			float axisY = y / 32767f;
 			bool moved = Math.Abs(axisX) > 0.02f || Math.Abs(axisY) > 0.02f;
-			float outerRadius = ScaleBy(67f);
-			float innerRadius = ScaleBy(52f);
+			float outerRadius = ScaleBy(StickRadius);
+			float innerRadius = ScaleBy(StickInnerRadius);
 			if (moved || touched)
 			{
 				using (GraphicsPath path = new GraphicsPath())
@@ -771,7 +771,7 @@ namespace App.Controls
 				// Each axis moves the knob up to 30 picture units (StickTravel). A full diagonal
 				// push therefore lands about 42.4 units from the centre. Magnitude is clamped only
 				// to size the knob, which ranges from 10 to 12 units.
-				PointF knob = new PointF(point.X + axisX * ScaleBy(30f), point.Y - axisY * ScaleBy(30f));
+				PointF knob = new PointF(point.X + axisX * ScaleBy(StickTravel), point.Y - axisY * ScaleBy(StickTravel));
 				float knobRadius = ScaleBy(10f + 2f * magnitude);
 				using (SolidBrush knobBrush = new SolidBrush(palette.BorderAlt))
 				{

@@ -739,9 +739,9 @@ namespace App
                 {
                     return false;
                 }
-                // 2u is MonitorDefaultToNearest, so a window that is off every screen still
-                // resolves to a monitor.
-                IntPtr monitor = MonitorFromWindow(handle, 2u);
+                // MonitorDefaultToNearest makes a window that is off every screen still
+                // resolve to a monitor.
+                IntPtr monitor = MonitorFromWindow(handle, MonitorDefaultToNearest);
                 MonitorInfo info = new MonitorInfo
                 {
                     Size = System.Runtime.InteropServices.Marshal.SizeOf(typeof(MonitorInfo))
@@ -798,17 +798,15 @@ namespace App
             try
             {
                 RawInputDevice[] devices = new RawInputDevice[1];
-                RawInputDevice[] target = devices;
-                int index = 0;
                 RawInputDevice device = default;
                 // HID usage page 1 with usage 2 selects mice.
                 device.UsagePage = 1;
                 device.Usage = 2;
-                // 256 is RawInputSinkFlag (0x0100), which delivers input to the target window even
-                // when it is not in the foreground, so Target must be a real window handle.
-                device.Flags = 256u;
+                // RawInputSinkFlag delivers input to the target window even when it is not in the
+                // foreground, so Target must be a real window handle.
+                device.Flags = RawInputSinkFlag;
                 device.Target = handle;
-                target[index] = device;
+                devices[0] = device;
                 return RegisterRawInputDevices(devices, 1u, (uint)System.Runtime.InteropServices.Marshal.SizeOf(typeof(RawInputDevice)));
             }
             catch (Exception)
@@ -829,28 +827,27 @@ namespace App
             deltaX = (deltaY = (wheelDelta = 0));
             try
             {
-                // A single 128-byte (RawInputBufferSize) buffer is allocated on first use and
+                // A single RawInputBufferSize-byte buffer is allocated on first use and
                 // reused by every later call.
                 if (rawInputBuffer == IntPtr.Zero)
                 {
-                    rawInputBuffer = System.Runtime.InteropServices.Marshal.AllocHGlobal(128);
+                    rawInputBuffer = System.Runtime.InteropServices.Marshal.AllocHGlobal(RawInputBufferSize);
                 }
                 // The raw input header holds two 4-byte fields and two pointer-sized fields, so it
                 // is 16 bytes in a 32-bit process and 24 in a 64-bit one, and the mouse data
                 // starts right after it.
                 int headerSize = 8 + 2 * IntPtr.Size;
-                uint size = 128u;
-                // 268435459 is the same value as RawInputCommand (0x10000003).
-                uint copied = GetRawInputData(rawInput, 268435459u, rawInputBuffer, ref size, (uint)headerSize);
+                uint size = RawInputBufferSize;
+                uint copied = GetRawInputData(rawInput, RawInputCommand, rawInputBuffer, ref size, (uint)headerSize);
                 // A reply shorter than the header plus the 24-byte mouse block is rejected, so
                 // every offset read below lies inside the copied bytes.
-                if (copied == uint.MaxValue || (long)copied < headerSize + 24)
+                if (copied == uint.MaxValue || copied < headerSize + 24)
                 {
                     return false;
                 }
-                // The first header field is the device type, and only MouseInputType (0) is
+                // The first header field is the device type, and only MouseInputType is
                 // decoded; keyboard or other records return false.
-                if (System.Runtime.InteropServices.Marshal.ReadInt32(rawInputBuffer, 0) != 0)
+                if (System.Runtime.InteropServices.Marshal.ReadInt32(rawInputBuffer, 0) != MouseInputType)
                 {
                     return false;
                 }
@@ -864,14 +861,14 @@ namespace App
                 int lastY = System.Runtime.InteropServices.Marshal.ReadInt32(rawInputBuffer, offset + 16);
                 // When the MouseMoveAbsolute bit is set, the values are positions rather than
                 // motion, so the deltas stay 0.
-                if ((moveFlags & 1) == 0)
+                if ((moveFlags & MouseMoveAbsolute) == 0)
                 {
                     deltaX = lastX;
                     deltaY = lastY;
                 }
-                // The wheel amount is taken only when the MouseWheelFlag bit (0x0400) is set; it
+                // The wheel amount is taken only when the MouseWheelFlag bit is set; it
                 // is signed, so scrolling the other way gives a negative value.
-                if ((buttonFlags & 0x0400) != 0)
+                if ((buttonFlags & MouseWheelFlag) != 0)
                 {
                     wheelDelta = buttonData;
                 }

@@ -22,7 +22,7 @@ namespace App.Controls
             _borderWidth = Math.Max(3, GraphicsHelper.RoundToPixels(4f));
             // The form size adds the shadow size to the card size, so CardBounds recovers the card
             // by subtracting it again.
-            Size = new Size(GraphicsHelper.RoundToPixels(600f) + _shadowSize, GraphicsHelper.RoundToPixels(520f) + _shadowSize);
+            Size = new Size(GraphicsHelper.RoundToPixels(DialogWidth) + _shadowSize, GraphicsHelper.RoundToPixels(DialogHeight) + _shadowSize);
             // The window shape is the card rectangle plus a copy shifted down and right by the
             // shadow size. The top-right and bottom-left corners outside both are clipped. For
             // example, with a shadow of 10 and a width of 610, the card spans 0–600 and the shadow

@@ -18,7 +18,7 @@ namespace App.Overlays
         /// When null, a plain BorderAlt square is drawn in the picture's place.
         /// </summary>
         public Image Picture;
-        public const float Diameter = 102f;
+        public const float StripHeight = 102f;
 
         protected override void PaintContent(Graphics g)
         {
