@@ -63,7 +63,7 @@ public sealed class ControllerMapper
 
 	public void Reset()
 	{
-		steerValue = (leftTriggerValue = (rightTriggerValue = (aimOffset = 0f)));
+		steerValue = leftTriggerValue = rightTriggerValue = aimOffset = 0f;
 		smoothedX = (smoothedY = 0f);
 		rampTime = 0f;
 		leftWasDown = (rightWasDown = false);
@@ -170,7 +170,7 @@ public sealed class ControllerMapper
 			moveX = direction;
 			moveY = ((upDown ? 1 : 0) - (downDown ? 1 : 0));
 			direction = 0f;
-			if (!(moveX == 0f) || !(moveY == 0f))
+			if (moveX != 0f || moveY != 0f)
 			{
 				rampTime += deltaTime;
 				// The magnitude holds at 0.55 for the first 0.45 s, then rises by RampStart per
@@ -205,7 +205,7 @@ public sealed class ControllerMapper
 			{
 				// A 50-pixel move with an outer radius of 200 adds 0.25. The offset always stays
 				// within [-1, 1].
-				aimOffset = Clamp(aimOffset + (float)deltaX / context.Snapshot.GetOuterRadius(), -1f, 1f);
+				aimOffset = Clamp(aimOffset + deltaX / context.Snapshot.GetOuterRadius(), -1f, 1f);
 			}
 			else if (context.Snapshot.EnableTertiary)
 			{
@@ -227,8 +227,8 @@ public sealed class ControllerMapper
 			float smoothing = 1f - (float)Math.Exp(-deltaTime / 0.035f);
 			// Mouse counts are turned into pixels per second. The deltaTime > 0 guard prevents
 			// division by zero.
-			smoothedX += ((float)deltaX / deltaTime - smoothedX) * smoothing;
-			smoothedY += ((float)deltaY / deltaTime - smoothedY) * smoothing;
+			smoothedX += (deltaX / deltaTime - smoothedX) * smoothing;
+			smoothedY += (deltaY / deltaTime - smoothedY) * smoothing;
 			float innerRadius = context.Snapshot.GetInnerRadius();
 			lookX = Clamp(smoothedX / innerRadius, -1f, 1f);
 			// Screen Y grows downward, so it is negated to make upward movement positive.

@@ -154,7 +154,7 @@ namespace App
 				// Fallback: Option0-Option2 use one family at 90 % size, the rest another. All are
 				// bold except Option3 and Option4, and each is cached under the same key.
 				bool reducedSize = grade == Grade.Option0 || grade == Grade.Option1 || grade == Grade.Option2;
-				var bold = !(grade == Grade.Option3) && !(grade == Grade.Option4);
+				var bold = grade != Grade.Option3 && grade != Grade.Option4;
 				textFont = new Font(reducedSize ? StringTable.CachedString761() : StringTable.CachedString760(), scaledSize * (reducedSize ? 0.9f : 1f), bold ? FontStyle.Bold : FontStyle.Regular, GraphicsUnit.Pixel);
 			}
 			fonts[key] = textFont;

@@ -1416,7 +1416,7 @@ namespace App
             bool showHotspots = config.ShowDebugMarks && config.HasValidBounds();
             bool alternate = config.IsAlternateLayout();
             // Smoothing is passed as on only in the normal layout with AnchorFirst at 0 or more.
-            bindingList.Configure(showHotspots, config.Overrides, OverrideKeyName, !alternate && config.EnableSmoothing && !(config.AnchorFirst < 0), alternate ? StringTable.CachedString496() : StringTable.CachedString495(), OverrideLabel);
+            bindingList.Configure(showHotspots, config.Overrides, OverrideKeyName, !alternate && config.EnableSmoothing && config.AnchorFirst >= 0, alternate ? StringTable.CachedString496() : StringTable.CachedString495(), OverrideLabel);
             debugMarksToggle.SetStateSilently(showHotspots);
             debugMarksToggle.TitleText = config.HasValidBounds() ? alternate ? StringTable.CachedString498() : StringTable.GetText372() : StringTable.CachedString497();
             debugMarksToggle.SubtitleText = alternate ? StringTable.CachedString499() : StringTable.GetText373();
@@ -2610,12 +2610,12 @@ namespace App
             float aspect = 1.7777778f;
             if (area.Width > area.Height * aspect + 4f)
             {
-                int width = (int)Math.Round((double)(area.Height * aspect));
+                int width = (int)Math.Round(area.Height * aspect);
                 return new Rectangle(area.X + (area.Width - width) / 2, area.Y, width, area.Height);
             }
             if (area.Height > area.Width / aspect + 4f)
             {
-                int height = (int)Math.Round((double)(area.Width / aspect));
+                int height = (int)Math.Round(area.Width / aspect);
                 return new Rectangle(area.X, area.Y + (area.Height - height) / 2, area.Width, height);
             }
             return area;

@@ -155,7 +155,7 @@ namespace App
 			// amount is clamped to 0-1, and every channel including alpha is interpolated and
 			// truncated: 0 to 255 at 0.5 gives 127.
 			amount = Math.Max(0f, Math.Min(1f, amount));
-			return Color.FromArgb((int)((float)from.A + (float)(to.A - from.A) * amount), (int)((float)from.R + (float)(to.R - from.R) * amount), (int)((float)from.G + (float)(to.G - from.G) * amount), (int)((float)from.B + (float)(to.B - from.B) * amount));
+			return Color.FromArgb((int)(from.A + (to.A - from.A) * amount), (int)(from.R + (to.R - from.R) * amount), (int)(from.G + (to.G - from.G) * amount), (int)(from.B + (to.B - from.B) * amount));
 		}
 		public static Color WithAlpha(Color color, int alpha)
 		{

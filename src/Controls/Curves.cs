@@ -60,7 +60,7 @@ public static class Curves
     {
         // Equal bounds would divide by zero. A max below min reverses the direction.
         if (max == min) return 0f;
-        float frac = (float)(value - min) / (float)(max - min);
+        float frac = (float)(value - min) / (max - min);
         float dead = Math.Max(0, Math.Min(40, deadZonePercent)) / 100f;
         // The extra 0.03 lets the output reach 1 just before the end. With a 10 percent dead zone,
         // a fraction of 0.5 gives 0.4 / 0.87, about 0.46.

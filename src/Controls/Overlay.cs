@@ -229,7 +229,7 @@ namespace App
                 // The card is shadowOffset narrower than the form. Example at scale 1: 470 - 2*28
                 // - 10 = 404 px of text width, the same width OnPaint uses, so measured heights
                 // match painted ones.
-                float textWidth = dialogWidth - ContentInset() * (float)2 - (float)shadowOffset;
+                float textWidth = dialogWidth - ContentInset() * 2f - shadowOffset;
                 float y = ContentInset();
                 // 14 + 10 scaled px reserves the small title line, matching the 24 px step in
                 // OnPaint.
@@ -283,7 +283,7 @@ namespace App
             // The minimum width is 110 px; otherwise 40 px of padding plus the uppercase text
             // width, plus 18 px when the input marker is shown.
             int confirmWidth = Math.Max(GraphicsHelper.RoundToPixels(110f), GraphicsHelper.RoundToPixels(40f) + (int)MeasureButtonText(options.ConfirmText, 17f) + ((options.hasInput) ? GraphicsHelper.RoundToPixels(18f) : 0));
-            confirmButton.Bounds = new Rectangle((int)(card.Right - ContentInset() - (float)confirmWidth), (int)buttonTop, confirmWidth, buttonHeight);
+            confirmButton.Bounds = new Rectangle((int)(card.Right - ContentInset() - confirmWidth), (int)buttonTop, confirmWidth, buttonHeight);
             if (cancelButton != null)
             {
                 int cancelWidth = Math.Max(GraphicsHelper.RoundToPixels(96f), GraphicsHelper.RoundToPixels(36f) + (int)MeasureButtonText(options.CancelText, 17f));
@@ -394,7 +394,7 @@ namespace App
             {
                 // One wheel notch (120) scrolls 60 scaled px, clamped to 0 through content minus
                 // view. Example: 900 of content in a 560 view allows scrolling from 0 to 340.
-                listScroll = Math.Max(0f, Math.Min(listContentHeight - listViewHeight, listScroll - (float)e.Delta / 120f * GraphicsHelper.ScaleValue(60f)));
+                listScroll = Math.Max(0f, Math.Min(listContentHeight - listViewHeight, listScroll - e.Delta / 120f * GraphicsHelper.ScaleValue(60f)));
                 Invalidate();
             }
         }
@@ -432,7 +432,7 @@ namespace App
             // over it.
             GraphicsHelper.FillRect(g, new RectangleF(shadowOffset, shadowOffset, Width - shadowOffset, Height - shadowOffset), palette.BorderAlt);
             GraphicsHelper.FillBorderedRect(g, card, palette.Surface, palette.SurfaceAlt, borderWidth);
-            float contentWidth = card.Width - ContentInset() * (float)2;
+            float contentWidth = card.Width - ContentInset() * 2f;
             float y = ContentInset();
             GraphicsHelper.DrawSpacedText(g, (options.Title ?? StringTable.GetText177()).ToUpperInvariant(), FontCache.GetFont(Grade.Option6, 11f), palette.BorderAlt, ContentInset(), y + GraphicsHelper.ScaleValue(7f), GraphicsHelper.ScaleValue(2f), false);
             y += GraphicsHelper.ScaleValue(24f);
@@ -824,7 +824,7 @@ namespace App
         public static bool ReadRawInputPosition(IntPtr rawInput, out int deltaX, out int deltaY, out int wheelDelta)
         {
             // All three outputs are 0 whenever the method returns false.
-            deltaX = (deltaY = (wheelDelta = 0));
+            deltaX = deltaY = wheelDelta = 0;
             try
             {
                 // A single RawInputBufferSize-byte buffer is allocated on first use and

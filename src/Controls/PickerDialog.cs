@@ -336,7 +336,7 @@ namespace App.Controls
                 deviceButton.Visible = (_stage == DialogStage.ChooseDevice);
             }
             _refreshButton.Visible = (_stage == DialogStage.ChooseDevice);
-            _standardButton.Visible = (_extendedButton.Visible = (_stage == DialogStage.ChooseKind));
+            _standardButton.Visible = _extendedButton.Visible = _stage == DialogStage.ChooseKind;
             if (_stage == DialogStage.ChooseDevice)
             {
                 RectangleF panel = PanelBounds;
@@ -349,7 +349,7 @@ namespace App.Controls
             _skipButton.Visible = CanSkip;
             _nextButton.Visible = (_stage == DialogStage.Calibrate || _stage == DialogStage.Assign || _stage == DialogStage.Review);
             _nextButton.Text = ((_stage == DialogStage.Review) ? StringTable.LoadString840() : StringTable.LoadString836());
-            _nextButton.ShowMarker = !(_stage == DialogStage.Review);
+            _nextButton.ShowMarker = _stage != DialogStage.Review;
             // In Assign, Next stays disabled until an axis is detected. In the choose stages it is
             // hidden, so its Enabled state does not matter there.
             _nextButton.Enabled = (_stage == DialogStage.Calibrate || _stage == DialogStage.Review || _detectedAxis >= 0);
