@@ -232,7 +232,7 @@ public sealed class ControllerMapper
 			float innerRadius = context.Snapshot.GetInnerRadius();
 			lookX = Clamp(smoothedX / innerRadius, -1f, 1f);
 			// Screen Y grows downward, so it is negated to make upward movement positive.
-			lookY = Clamp((0f - smoothedY) / innerRadius, -1f, 1f);
+			lookY = Clamp(-smoothedY / innerRadius, -1f, 1f);
 			float lookLength = (float)Math.Sqrt(lookX * lookX + lookY * lookY);
 			// Lengths under 0.02 are dropped. Anything above maps to 0.2 + 0.8 × length^1.45, so
 			// 0.5 gives about 0.49. The smallest output that is not zero is 0.2.

@@ -760,7 +760,7 @@ namespace App.Controls
 				// Y is negated because screen Y grows downward. The resulting angle follows GDI+
 				// DrawArc, which measures clockwise from +X, so pushing the stick up gives -90°
 				// and an arc drawn at the top.
-				double angle = Math.Atan2(0f - axisY, axisX) * 180.0 / Math.PI;
+				double angle = Math.Atan2(-axisY, axisX) * 180.0 / Math.PI;
 				float magnitude = Math.Min(1f, (float)Math.Sqrt(axisX * axisX + axisY * axisY));
 				using (Pen arcPen = new Pen(ThemeManager.Blend(palette.BorderAlt, Color.White, 0.25f), Math.Max(3f, ScaleBy(7f))))
 				{
@@ -828,7 +828,7 @@ namespace App.Controls
 			// fill grows upward from the bottom of the inner area.
 			if (fill > 0.003f)
 			{
-				RectangleF inner = RectangleF.Inflate(bar, 0f - borderWidth - GraphicsHelper.ScaleValue(1f), 0f - borderWidth - GraphicsHelper.ScaleValue(1f));
+				RectangleF inner = RectangleF.Inflate(bar, -borderWidth - GraphicsHelper.ScaleValue(1f), -borderWidth - GraphicsHelper.ScaleValue(1f));
 				float fillHeight = inner.Height * fill;
 				GraphicsHelper.FillRect(g, new RectangleF(inner.X, inner.Bottom - fillHeight, inner.Width, fillHeight), palette.BorderAlt);
 			}
@@ -863,7 +863,7 @@ namespace App.Controls
 			float centerX = barRect.X + barRect.Width / 2f;
 			if (Math.Abs(steering) > 0.003f)
 			{
-				RectangleF inner = RectangleF.Inflate(barRect, 0f - GraphicsHelper.ScaleValue(2f), 0f - GraphicsHelper.ScaleValue(2f));
+				RectangleF inner = RectangleF.Inflate(barRect, -GraphicsHelper.ScaleValue(2f), -GraphicsHelper.ScaleValue(2f));
 				float fillWidth = Math.Abs(steering) * inner.Width / 2f;
 				if (steering > 0f)
 				{
