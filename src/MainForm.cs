@@ -2708,7 +2708,7 @@ namespace App
                 Name = StringTable.CachedString632(),
                 defaultValues = BoundKeys(Channel.Option0),
                 values = ActiveKeys(Channel.Option0),
-                isRightToLeft = state.RightTrigger > 8
+                isActive = state.RightTrigger > 8
             });
             rows.Add(new LocalizedStrings
             {
@@ -2716,7 +2716,7 @@ namespace App
                 Name = StringTable.CachedString525(),
                 defaultValues = BoundKeys(Channel.Option1),
                 values = ActiveKeys(Channel.Option1),
-                isRightToLeft = state.LeftTrigger > 8
+                isActive = state.LeftTrigger > 8
             });
             rows.Add(new LocalizedStrings
             {
@@ -2724,7 +2724,7 @@ namespace App
                 Name = StringTable.CachedString526(),
                 defaultValues = steerKeys.ToArray(),
                 values = new string[] { hotspotsActive ? config.IsAlternateLayout() ? StringTable.CachedString631() : StringTable.CachedString495() : steerKeys[0] },
-                isRightToLeft = Math.Abs((int)state.LeftX) > 1500
+                isActive = Math.Abs((int)state.LeftX) > 1500
             });
             rows.Add(new LocalizedStrings
             {
@@ -2732,7 +2732,7 @@ namespace App
                 Name = StringTable.CachedString635(),
                 defaultValues = BoundKeys(Channel.Option4),
                 values = ActiveKeys(Channel.Option4),
-                isRightToLeft = IsPressed(4096)
+                isActive = IsPressed(4096)
             });
             rows.Add(new LocalizedStrings
             {
@@ -2740,7 +2740,7 @@ namespace App
                 Name = StringTable.CachedString637(),
                 defaultValues = BoundKeys(Channel.Option5),
                 values = ActiveKeys(Channel.Option5),
-                isRightToLeft = IsPressed(8192)
+                isActive = IsPressed(8192)
             });
             rows.Add(new LocalizedStrings
             {
@@ -2748,7 +2748,7 @@ namespace App
                 Name = StringTable.CachedString638(),
                 defaultValues = BoundKeys(Channel.Option6),
                 values = ActiveKeys(Channel.Option6),
-                isRightToLeft = IsPressed(16384)
+                isActive = IsPressed(16384)
             });
             rows.Add(new LocalizedStrings
             {
@@ -2756,7 +2756,7 @@ namespace App
                 Name = StringTable.CachedString639(),
                 defaultValues = BoundKeys(Channel.Option7),
                 values = ActiveKeys(Channel.Option7),
-                isRightToLeft = IsPressed(32768)
+                isActive = IsPressed(32768)
             });
             rows.Add(new LocalizedStrings
             {
@@ -2764,7 +2764,7 @@ namespace App
                 Name = StringTable.CachedString640(),
                 defaultValues = BoundKeys(Channel.Option8),
                 values = ActiveKeys(Channel.Option8),
-                isRightToLeft = IsPressed(256)
+                isActive = IsPressed(256)
             });
             rows.Add(new LocalizedStrings
             {
@@ -2772,7 +2772,7 @@ namespace App
                 Name = StringTable.CachedString642(),
                 defaultValues = BoundKeys(Channel.Option9),
                 values = ActiveKeys(Channel.Option9),
-                isRightToLeft = IsPressed(512)
+                isActive = IsPressed(512)
             });
             rows.Add(new LocalizedStrings
             {
@@ -2780,7 +2780,7 @@ namespace App
                 Name = StringTable.CachedString643(),
                 defaultValues = BoundKeys(Channel.Option19),
                 values = ActiveKeys(Channel.Option19),
-                isRightToLeft = state.RightY < -8000
+                isActive = state.RightY < -8000
             });
             rows.Add(new LocalizedStrings
             {
@@ -2788,7 +2788,7 @@ namespace App
                 Name = StringTable.GetText297(),
                 defaultValues = BoundKeys(Channel.Option11),
                 values = ActiveKeys(Channel.Option11),
-                isRightToLeft = IsPressed(32)
+                isActive = IsPressed(32)
             });
             rows.Add(new LocalizedStrings
             {
@@ -2796,7 +2796,7 @@ namespace App
                 Name = StringTable.CachedString644(),
                 defaultValues = BoundKeys(Channel.Option10),
                 values = ActiveKeys(Channel.Option10),
-                isRightToLeft = IsPressed(16)
+                isActive = IsPressed(16)
             });
             return rows;
         }

@@ -902,7 +902,7 @@ namespace App
         public string Name;
         public string[] defaultValues;
         public string[] values;
-        public bool isRightToLeft;
+        public bool isActive;
 
         /// <summary>
         /// The localised values are used when present; otherwise the defaults are.

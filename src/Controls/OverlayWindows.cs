@@ -129,7 +129,7 @@ namespace App
                 for (int i = 0; i < count; i++)
                 {
                     LocalizedStrings row = rows[i];
-                    if (row.isRightToLeft)
+                    if (row.isActive)
                         GraphicsHelper.FillRect(g, new RectangleF(0f, y, width, rowHeight), ThemeManager.WithAlpha(t.BorderAlt, 150));
                     RectangleF chip = new RectangleF(pad, y + 4f * zoom, chipWidth, rowHeight - 8f * zoom);
                     GraphicsHelper.FillBorderedRect(g, chip, t.DangerAlt, t.SurfaceAlt, Math.Max(1f, zoom));
@@ -137,11 +137,11 @@ namespace App
                     float x = chip.Right + 8f * zoom;
                     if (names)
                     {
-                        GraphicsHelper.DrawAlignedText(g, row.Name, nameFont, row.isRightToLeft ? t.TextInverse : t.Border, new RectangleF(x, y, nameWidth, rowHeight), Kind.Option0, true);
+                        GraphicsHelper.DrawAlignedText(g, row.Name, nameFont, row.isActive ? t.TextInverse : t.Border, new RectangleF(x, y, nameWidth, rowHeight), Kind.Option0, true);
                         x += nameWidth;
                     }
                     string keys = string.Join(" / ", row.GetValues() ?? new string[0]);
-                    GraphicsHelper.DrawAlignedText(g, keys, keyFont, row.isRightToLeft ? t.TextInverse : t.SurfaceAlt, new RectangleF(x, y, keysWidth, rowHeight), Kind.Option0, true);
+                    GraphicsHelper.DrawAlignedText(g, keys, keyFont, row.isActive ? t.TextInverse : t.SurfaceAlt, new RectangleF(x, y, keysWidth, rowHeight), Kind.Option0, true);
                     y += rowHeight;
                 }
                 if (noteHeight > 0f)

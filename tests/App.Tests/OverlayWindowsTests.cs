@@ -30,9 +30,9 @@ public class OverlayWindowsTests
         {
             var rows = (List<LocalizedStrings>)window.Call("BuildPopupRows", new Hotspot { Flags = 0x1000, RightTrigger = 255 });
             Assert.Equal(12, rows.Count);
-            Assert.True(rows[0].isRightToLeft);                 // the accelerator is pressed
-            Assert.True(rows[3].isRightToLeft);                 // and A
-            Assert.False(rows[1].isRightToLeft);
+            Assert.True(rows[0].isActive);                 // the accelerator is pressed
+            Assert.True(rows[3].isActive);                 // and A
+            Assert.False(rows[1].isActive);
 
             var sizes = new Dictionary<Rank, Size>();
             foreach (Rank rank in Enum.GetValues(typeof(Rank)))
