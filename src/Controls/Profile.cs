@@ -29,26 +29,26 @@ internal sealed class Profile
         // Kind Option1 needs slots Option0, Option1 and Option2. Option3 is optional.
         if (Kind == Status.Option1)
         {
-            int[] xbox = this.Slots[WizardStep.Option0];
-            settings.RegionStart = xbox[0];
-            settings.RegionMid = Context.AxisMin[xbox[0]];
-            settings.RegionEnd = Context.AxisMax[xbox[0]];
+            int[] steering = this.Slots[WizardStep.Option0];
+            settings.RegionStart = steering[0];
+            settings.RegionMid = Context.AxisMin[steering[0]];
+            settings.RegionEnd = Context.AxisMax[steering[0]];
             // The axis counts as inverted when slot 2 is above slot 1.
-            settings.RegionFlag = xbox[2] > xbox[1];
+            settings.RegionFlag = steering[2] > steering[1];
 
-            int[] aux = this.Slots[WizardStep.Option1];
-            settings.PointFirst = aux[0];
-            settings.PointSecond = aux[1];
-            settings.PointThird = aux[2];
+            int[] rightTrigger = this.Slots[WizardStep.Option1];
+            settings.PointFirst = rightTrigger[0];
+            settings.PointSecond = rightTrigger[1];
+            settings.PointThird = rightTrigger[2];
 
-            int[] lt = this.Slots[WizardStep.Option2];
-            settings.SegmentStart = lt[0];
-            settings.SegmentMid = lt[1];
-            settings.SegmentEnd = lt[2];
+            int[] leftTrigger = this.Slots[WizardStep.Option2];
+            settings.SegmentStart = leftTrigger[0];
+            settings.SegmentMid = leftTrigger[1];
+            settings.SegmentEnd = leftTrigger[2];
 
-            if (this.Slots.TryGetValue(WizardStep.Option3, out int[] rt))
+            if (this.Slots.TryGetValue(WizardStep.Option3, out int[] leftBumper))
             {
-                settings.AnchorFirst = rt[0]; settings.AnchorSecond = rt[1]; settings.AnchorThird = rt[2];
+                settings.AnchorFirst = leftBumper[0]; settings.AnchorSecond = leftBumper[1]; settings.AnchorThird = leftBumper[2];
             }
             else
             {
