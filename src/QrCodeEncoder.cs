@@ -78,12 +78,12 @@ namespace App
 			var codewords = new List <byte> ();
 			for ( int i = 0 ; i < state . Bits . Count ; i += 8 )
 			{
-				int num = 0;
+				int codeword = 0;
 				for ( int bit = 0 ; bit < 8 ; bit ++ )
 				{
-					num = ( num << 1 ) | ( state . Bits [ i + bit ] ? 1 : 0 );
+					codeword = ( codeword << 1 ) | ( state . Bits [ i + bit ] ? 1 : 0 );
 				}
-				codewords . Add ( ( byte ) num );
+				codewords . Add ( ( byte ) codeword );
 			}
 			// Remaining codewords alternate 236 and 17, starting with 236.
 			bool useFirstPad = true;
