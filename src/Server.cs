@@ -118,7 +118,7 @@ namespace App
 
         void AcceptLoop()
         {
-            // A local copy is kept because Stop nulls the field; Stop makes AcceptTcpClient
+            // A local copy is kept because Stop nulls the field; listener.Stop makes AcceptTcpClient
             // throw, and running being false, or a restart having put a new listener in the
             // field, turns that into an exit.
             TcpListener l = listener;
