@@ -12,6 +12,7 @@ using Nefarius.ViGEm.Client.Targets;
 using Nefarius.ViGEm.Client.Targets.Xbox360;
 using Microsoft.Win32;
 using System.Runtime.InteropServices;
+using App.Controls;
 
 namespace App
 {
@@ -55,13 +56,13 @@ namespace App
         public int Threshold = 0;
         public bool EnableSmoothing = true;
         public int[][] Overrides = KeyProfile.CreateTable();
-        public global::App.Controls.ButtonBinding RegionOne = global::App.Controls.ButtonBinding.CreateDefault();
-        public global::App.Controls.ButtonBinding RegionTwo = global::App.Controls.ButtonBinding.CreateDefault();
-        public global::App.Controls.ButtonBinding RegionThree = global::App.Controls.ButtonBinding.CreateDefault();
-        public global::App.Controls.ButtonBinding RegionFour = global::App.Controls.ButtonBinding.CreateDefault();
-        public global::App.Controls.AxisBinding PrimaryBand = global::App.Controls.AxisBinding.CreateDefault();
-        public global::App.Controls.AxisBinding SecondaryBand = global::App.Controls.AxisBinding.CreateDefault();
-        public global::App.Controls.Status Layout = global::App.Controls.Status.Option1;
+        public ButtonBinding RegionOne = ButtonBinding.CreateDefault();
+        public ButtonBinding RegionTwo = ButtonBinding.CreateDefault();
+        public ButtonBinding RegionThree = ButtonBinding.CreateDefault();
+        public ButtonBinding RegionFour = ButtonBinding.CreateDefault();
+        public AxisBinding PrimaryBand = AxisBinding.CreateDefault();
+        public AxisBinding SecondaryBand = AxisBinding.CreateDefault();
+        public Status Layout = Status.Option1;
         public int Margin = 8;
         public int Tolerance = 0;
         public bool EnableFilter = false;
@@ -77,7 +78,7 @@ namespace App
         public string ProfileCode = Localization.StringTable.GetText177();
         public int Port = WebSocketHost.DefaultPort;
 
-        public bool IsAlternateLayout() { return Layout == global::App.Controls.Status.Option2; }
+        public bool IsAlternateLayout() { return Layout == Status.Option2; }
 
         /// <summary>
         /// Every device defaults to -1, so a freshly created Settings fails this check in either
@@ -85,7 +86,7 @@ namespace App
         /// </summary>
         public bool HasValidBounds() { return IsAlternateLayout() ? (RegionOne.Device >= 0 && RegionTwo.Device >= 0) : (RegionStart >= 0 && PointFirst >= 0 && SegmentStart >= 0); }
 
-        public Flag GetLocation() { return global::App.Controls.StatTables.ResolveZone(OriginX, OriginY); }
+        public Flag GetLocation() { return StatTables.ResolveZone(OriginX, OriginY); }
 
         public static Settings Create() { return new Settings(); }
 
@@ -156,7 +157,7 @@ namespace App
             sb.AppendLine(Localization.StringTable.GetText238() + (ShowBorder ? 1 : 0));
             sb.AppendLine(Localization.StringTable.GetText239() + ProfileCode);
             sb.AppendLine(Localization.StringTable.GetText240() + Port.ToString(CultureInfo.InvariantCulture));
-            global::App.Controls.StatTables.AppendRows(sb, Overrides);
+            StatTables.AppendRows(sb, Overrides);
             return sb.ToString();
         }
 
@@ -285,7 +286,7 @@ namespace App
                     case var _ when key == Localization.StringTable.GetText248():
                         // Only one exact value selects Option2; every other value, including an
                         // empty one, selects Option1.
-                        result.Layout = value == Localization.StringTable.GetText220() ? global::App.Controls.Status.Option2 : global::App.Controls.Status.Option1;
+                        result.Layout = value == Localization.StringTable.GetText220() ? Status.Option2 : Status.Option1;
                         break;
                     case var _ when key == Localization.StringTable.GetText267():
                         result.RegionOne = ParseButton(value, result.RegionOne);
@@ -303,14 +304,14 @@ namespace App
                         int[] primary = ParseInts(value, 3);
                         if (primary != null && primary[0] >= -1 && primary[0] < 6)
                         {
-                            result.PrimaryBand = new global::App.Controls.AxisBinding { Device = primary[0], Index = primary[1], Offset = primary[2] };
+                            result.PrimaryBand = new AxisBinding { Device = primary[0], Index = primary[1], Offset = primary[2] };
                         }
                         break;
                     case var _ when key == Localization.StringTable.GetText272():
                         int[] secondary = ParseInts(value, 3);
                         if (secondary != null && secondary[0] >= -1 && secondary[0] < 6)
                         {
-                            result.SecondaryBand = new global::App.Controls.AxisBinding { Device = secondary[0], Index = secondary[1], Offset = secondary[2] };
+                            result.SecondaryBand = new AxisBinding { Device = secondary[0], Index = secondary[1], Offset = secondary[2] };
                         }
                         break;
                     case var _ when key == Localization.StringTable.GetText253():
@@ -366,7 +367,7 @@ namespace App
                     // Unknown keys go to the override rows first; only keys they reject are tried
                     // as bindings.
                     default:
-                        if (!global::App.Controls.StatTables.TryParseRows(key, value, result.Overrides))
+                        if (!StatTables.TryParseRows(key, value, result.Overrides))
                             KeyProfile.TryParseBinding(key, value, result.Sections);
                         break;
                 }
@@ -390,13 +391,13 @@ namespace App
             return numbers;
         }
 
-        static global::App.Controls.ButtonBinding ParseButton(string text, global::App.Controls.ButtonBinding fallback)
+        static ButtonBinding ParseButton(string text, ButtonBinding fallback)
         {
             int[] numbers = ParseInts(text, 4);
             // The rule is the same as for the region line. On failure the caller's current binding
             // is returned unchanged.
             return numbers != null && numbers[0] >= -1 && numbers[0] < 6 && numbers[2] > numbers[1]
-                ? new global::App.Controls.ButtonBinding { Device = numbers[0], Control = numbers[1], Limit = numbers[2], Inverted = numbers[3] == 1 }
+                ? new ButtonBinding { Device = numbers[0], Control = numbers[1], Limit = numbers[2], Inverted = numbers[3] == 1 }
                 : fallback;
         }
 

@@ -11,7 +11,7 @@ using Localization;
 
 namespace App.Controls
 {
-    internal sealed class TintedPanel : global::App.ClickableControl
+    internal sealed class TintedPanel : ClickableControl
     {
         private readonly Func<Color> colorSource;
 
@@ -135,8 +135,8 @@ namespace App
         }
         private readonly DialogOptions options;
         private readonly TextBox inputBox;
-        private readonly global::App.Controls.TextButton confirmButton;
-        private readonly global::App.Controls.TextButton cancelButton;
+        private readonly TextButton confirmButton;
+        private readonly TextButton cancelButton;
         private string errorText = StringTable.GetText177();
         private float titleFontSize = 38f;
         private float detailTop;
@@ -164,9 +164,9 @@ namespace App
             borderWidth = Math.Max(3, GraphicsHelper.RoundToPixels(4f));
             SetStyle(ControlStyles.ResizeRedraw, true);
 
-            this.confirmButton = new global::App.Controls.TextButton
+            this.confirmButton = new TextButton
             {
-                Style = global::App.Phase.Option10,
+                Style = Phase.Option10,
                 Text = dialogOptions.ConfirmText,
                 ShowMarker = dialogOptions.hasInput,
                 AccentColor = () => ThemeManager.CurrentPalette.Surface,
@@ -175,9 +175,9 @@ namespace App
             Controls.Add(this.confirmButton);
             if (!string.IsNullOrEmpty(dialogOptions.CancelText))
             {
-                cancelButton = new global::App.Controls.TextButton
+                cancelButton = new TextButton
                 {
-                    Style = global::App.Phase.Option9,
+                    Style = Phase.Option9,
                     Text = dialogOptions.CancelText,
                     AccentColor = () => ThemeManager.CurrentPalette.Surface,
                 };
