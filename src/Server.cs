@@ -129,7 +129,7 @@ namespace App
                 catch (Exception) { if (!running || l != listener) break; Thread.Sleep(50); continue; }
                 // One background thread per client; a WebSocket client keeps its thread until the
                 // socket closes.
-                System.Threading.Thread th = new System.Threading.Thread(() => HandleClient(tc)) { IsBackground = true, Name = StringTable.CachedString710() };
+                Thread th = new Thread(() => HandleClient(tc)) { IsBackground = true, Name = StringTable.CachedString710() };
                 th.Start();
             }
         }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Drawing;
 using System.Drawing.Drawing2D;
+using System.Runtime.InteropServices;
 using System.Text;
 using System.Windows.Forms;
 using App;
@@ -343,7 +344,7 @@ namespace App
             return y;
         }
 
-        [System.Runtime.InteropServices.DllImport("user32.dll", EntryPoint = "SendMessage", CharSet = System.Runtime.InteropServices.CharSet.Unicode)]
+        [DllImport("user32.dll", EntryPoint = "SendMessage", CharSet = CharSet.Unicode)]
         private static extern IntPtr SendMessage(IntPtr hWnd, int msg, IntPtr wParam, string lParam);
 
         private const int EmSetCueBanner = 5377;
@@ -500,7 +501,7 @@ namespace App
             public int Y;
         }
 
-        [System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Sequential, CharSet = System.Runtime.InteropServices.CharSet.Unicode)]
+        [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
         public struct MonitorInfo
         {
             public int Size;
@@ -536,40 +537,40 @@ namespace App
         private static bool keyStateAvailable = true;
         private static readonly uint currentProcessId = (uint)Process.GetCurrentProcess().Id;
         private static IntPtr rawInputBuffer = IntPtr.Zero;
-        [System.Runtime.InteropServices.DllImport("user32.dll", EntryPoint = "GetAsyncKeyState")]
+        [DllImport("user32.dll", EntryPoint = "GetAsyncKeyState")]
         private static extern short GetAsyncKeyState(int key);
 
-        [System.Runtime.InteropServices.DllImport("user32.dll", EntryPoint = "GetForegroundWindow")]
+        [DllImport("user32.dll", EntryPoint = "GetForegroundWindow")]
         private static extern IntPtr GetForegroundWindow();
 
-        [System.Runtime.InteropServices.DllImport("user32.dll", EntryPoint = "GetWindowThreadProcessId")]
+        [DllImport("user32.dll", EntryPoint = "GetWindowThreadProcessId")]
         private static extern uint GetWindowThreadProcessId(IntPtr hWnd, out uint processId);
 
-        [System.Runtime.InteropServices.DllImport("user32.dll", EntryPoint = "GetClientRect")]
+        [DllImport("user32.dll", EntryPoint = "GetClientRect")]
         private static extern bool GetClientRect(IntPtr hWnd, out NativeRect rect);
 
-        [System.Runtime.InteropServices.DllImport("user32.dll", EntryPoint = "GetWindowRect")]
+        [DllImport("user32.dll", EntryPoint = "GetWindowRect")]
         private static extern bool GetWindowRect(IntPtr hWnd, out NativeRect rect);
 
-        [System.Runtime.InteropServices.DllImport("user32.dll", EntryPoint = "ClientToScreen")]
+        [DllImport("user32.dll", EntryPoint = "ClientToScreen")]
         private static extern bool ClientToScreen(IntPtr hWnd, ref NativePoint point);
 
-        [System.Runtime.InteropServices.DllImport("user32.dll", EntryPoint = "SetCursorPos")]
+        [DllImport("user32.dll", EntryPoint = "SetCursorPos")]
         private static extern bool SetCursorPos(int x, int y);
 
-        [System.Runtime.InteropServices.DllImport("user32.dll", EntryPoint = "GetCursorPos")]
+        [DllImport("user32.dll", EntryPoint = "GetCursorPos")]
         private static extern bool GetCursorPos(out NativePoint point);
 
-        [System.Runtime.InteropServices.DllImport("user32.dll", EntryPoint = "MonitorFromWindow")]
+        [DllImport("user32.dll", EntryPoint = "MonitorFromWindow")]
         private static extern IntPtr MonitorFromWindow(IntPtr hWnd, uint flags);
 
-        [System.Runtime.InteropServices.DllImport("user32.dll", EntryPoint = "GetMonitorInfo", CharSet = System.Runtime.InteropServices.CharSet.Unicode)]
+        [DllImport("user32.dll", EntryPoint = "GetMonitorInfo", CharSet = CharSet.Unicode)]
         private static extern bool GetMonitorInfo(IntPtr monitor, ref MonitorInfo info);
 
-        [System.Runtime.InteropServices.DllImport("user32.dll", EntryPoint = "GetClassName", CharSet = System.Runtime.InteropServices.CharSet.Unicode)]
+        [DllImport("user32.dll", EntryPoint = "GetClassName", CharSet = CharSet.Unicode)]
         private static extern int GetClassName(IntPtr hWnd, System.Text.StringBuilder buffer, int maxCount);
 
-        [System.Runtime.InteropServices.DllImport("user32.dll", EntryPoint = "GetWindowText", CharSet = System.Runtime.InteropServices.CharSet.Unicode)]
+        [DllImport("user32.dll", EntryPoint = "GetWindowText", CharSet = CharSet.Unicode)]
         private static extern int GetWindowText(IntPtr hWnd, System.Text.StringBuilder buffer, int maxCount);
 
         public static void ApplyEmptyTheme(IntPtr handle)
@@ -744,7 +745,7 @@ namespace App
                 IntPtr monitor = MonitorFromWindow(handle, MonitorDefaultToNearest);
                 MonitorInfo info = new MonitorInfo
                 {
-                    Size = System.Runtime.InteropServices.Marshal.SizeOf(typeof(MonitorInfo))
+                    Size = Marshal.SizeOf(typeof(MonitorInfo))
                 };
                 if (!GetMonitorInfo(monitor, ref info))
                 {
@@ -807,7 +808,7 @@ namespace App
                 device.Flags = RawInputSinkFlag;
                 device.Target = handle;
                 devices[0] = device;
-                return RegisterRawInputDevices(devices, 1u, (uint)System.Runtime.InteropServices.Marshal.SizeOf(typeof(RawInputDevice)));
+                return RegisterRawInputDevices(devices, 1u, (uint)Marshal.SizeOf(typeof(RawInputDevice)));
             }
             catch (Exception)
             {
@@ -815,10 +816,10 @@ namespace App
             }
         }
 
-        [System.Runtime.InteropServices.DllImport("user32.dll", EntryPoint = "RegisterRawInputDevices", SetLastError = true)]
-        private static extern bool RegisterRawInputDevices([System.Runtime.InteropServices.In] RawInputDevice[] devices, uint count, uint size);
+        [DllImport("user32.dll", EntryPoint = "RegisterRawInputDevices", SetLastError = true)]
+        private static extern bool RegisterRawInputDevices([In] RawInputDevice[] devices, uint count, uint size);
 
-        [System.Runtime.InteropServices.DllImport("user32.dll", EntryPoint = "GetRawInputData")]
+        [DllImport("user32.dll", EntryPoint = "GetRawInputData")]
         private static extern uint GetRawInputData(IntPtr rawInput, uint command, IntPtr data, ref uint size, uint headerSize);
 
         public static bool ReadRawInputPosition(IntPtr rawInput, out int deltaX, out int deltaY, out int wheelDelta)
@@ -831,7 +832,7 @@ namespace App
                 // reused by every later call.
                 if (rawInputBuffer == IntPtr.Zero)
                 {
-                    rawInputBuffer = System.Runtime.InteropServices.Marshal.AllocHGlobal(RawInputBufferSize);
+                    rawInputBuffer = Marshal.AllocHGlobal(RawInputBufferSize);
                 }
                 // The raw input header holds two 4-byte fields and two pointer-sized fields, so it
                 // is 16 bytes in a 32-bit process and 24 in a 64-bit one, and the mouse data
@@ -847,18 +848,18 @@ namespace App
                 }
                 // The first header field is the device type, and only MouseInputType is
                 // decoded; keyboard or other records return false.
-                if (System.Runtime.InteropServices.Marshal.ReadInt32(rawInputBuffer, 0) != MouseInputType)
+                if (Marshal.ReadInt32(rawInputBuffer, 0) != MouseInputType)
                 {
                     return false;
                 }
                 int offset = headerSize;
                 // Mouse block offsets: flags at 0, button flags at 4, signed button data at 6,
                 // then X at 12 and Y at 16.
-                ushort moveFlags = (ushort)System.Runtime.InteropServices.Marshal.ReadInt16(rawInputBuffer, offset);
-                ushort buttonFlags = (ushort)System.Runtime.InteropServices.Marshal.ReadInt16(rawInputBuffer, offset + 4);
-                short buttonData = System.Runtime.InteropServices.Marshal.ReadInt16(rawInputBuffer, offset + 6);
-                int lastX = System.Runtime.InteropServices.Marshal.ReadInt32(rawInputBuffer, offset + 12);
-                int lastY = System.Runtime.InteropServices.Marshal.ReadInt32(rawInputBuffer, offset + 16);
+                ushort moveFlags = (ushort)Marshal.ReadInt16(rawInputBuffer, offset);
+                ushort buttonFlags = (ushort)Marshal.ReadInt16(rawInputBuffer, offset + 4);
+                short buttonData = Marshal.ReadInt16(rawInputBuffer, offset + 6);
+                int lastX = Marshal.ReadInt32(rawInputBuffer, offset + 12);
+                int lastY = Marshal.ReadInt32(rawInputBuffer, offset + 16);
                 // When the MouseMoveAbsolute bit is set, the values are positions rather than
                 // motion, so the deltas stay 0.
                 if ((moveFlags & MouseMoveAbsolute) == 0)
@@ -880,19 +881,19 @@ namespace App
             }
         }
 
-        [System.Runtime.InteropServices.DllImport("uxtheme.dll", EntryPoint = "SetWindowTheme", CharSet = System.Runtime.InteropServices.CharSet.Unicode)]
+        [DllImport("uxtheme.dll", EntryPoint = "SetWindowTheme", CharSet = CharSet.Unicode)]
         private static extern int SetWindowTheme(IntPtr hWnd, string subAppName, string subIdList);
 
-        [System.Runtime.InteropServices.DllImport("dwmapi.dll", EntryPoint = "DwmSetWindowAttribute")]
+        [DllImport("dwmapi.dll", EntryPoint = "DwmSetWindowAttribute")]
         private static extern int DwmSetWindowAttribute(IntPtr hWnd, int attribute, ref int value, int size);
 
-        [System.Runtime.InteropServices.DllImport("winmm.dll", EntryPoint = "timeBeginPeriod")]
+        [DllImport("winmm.dll", EntryPoint = "timeBeginPeriod")]
         public static extern uint timeBeginPeriod(uint period);
 
-        [System.Runtime.InteropServices.DllImport("winmm.dll", EntryPoint = "timeEndPeriod")]
+        [DllImport("winmm.dll", EntryPoint = "timeEndPeriod")]
         public static extern uint timeEndPeriod(uint period);
 
-        [System.Runtime.InteropServices.DllImport("user32.dll", EntryPoint = "SetWindowPos")]
+        [DllImport("user32.dll", EntryPoint = "SetWindowPos")]
         public static extern bool SetWindowPos(IntPtr hWnd, IntPtr insertAfter, int x, int y, int width, int height, uint flags);
     }
 
@@ -912,25 +913,25 @@ namespace App
 
     internal abstract class LayeredForm : Form
     {
-        [System.Runtime.InteropServices.DllImport("user32.dll", EntryPoint = "UpdateLayeredWindow")]
+        [DllImport("user32.dll", EntryPoint = "UpdateLayeredWindow")]
         private static extern bool UpdateLayeredWindow(IntPtr hWnd, IntPtr screenDc, ref PointStruct destination, ref SizeStruct size, IntPtr sourceDc, ref PointStruct source, int colorKey, ref BlendFunction blend, int flags);
 
-        [System.Runtime.InteropServices.DllImport("user32.dll", EntryPoint = "GetDC")]
+        [DllImport("user32.dll", EntryPoint = "GetDC")]
         private static extern IntPtr GetDC(IntPtr hWnd);
 
-        [System.Runtime.InteropServices.DllImport("user32.dll", EntryPoint = "ReleaseDC")]
+        [DllImport("user32.dll", EntryPoint = "ReleaseDC")]
         private static extern int ReleaseDC(IntPtr hWnd, IntPtr dc);
 
-        [System.Runtime.InteropServices.DllImport("gdi32.dll", EntryPoint = "CreateCompatibleDC")]
+        [DllImport("gdi32.dll", EntryPoint = "CreateCompatibleDC")]
         private static extern IntPtr CreateCompatibleDC(IntPtr dc);
 
-        [System.Runtime.InteropServices.DllImport("gdi32.dll", EntryPoint = "DeleteDC")]
+        [DllImport("gdi32.dll", EntryPoint = "DeleteDC")]
         private static extern bool DeleteDC(IntPtr dc);
 
-        [System.Runtime.InteropServices.DllImport("gdi32.dll", EntryPoint = "SelectObject")]
+        [DllImport("gdi32.dll", EntryPoint = "SelectObject")]
         private static extern IntPtr SelectObject(IntPtr dc, IntPtr obj);
 
-        [System.Runtime.InteropServices.DllImport("gdi32.dll", EntryPoint = "DeleteObject")]
+        [DllImport("gdi32.dll", EntryPoint = "DeleteObject")]
         private static extern bool DeleteObject(IntPtr obj);
         private struct PointStruct
         {
@@ -941,7 +942,7 @@ namespace App
         /// <summary>
         /// Pack = 1 keeps the struct at four consecutive bytes, matching the native blend layout.
         /// </summary>
-        [System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Sequential, Pack = 1)]
+        [StructLayout(LayoutKind.Sequential, Pack = 1)]
         private struct BlendFunction
         {
             public byte BlendOp;

@@ -70,7 +70,7 @@ internal sealed class Profile
 
         settings.ShowDebugMarks = true;
         // Rebuild the overrides when the device or kind changed, or when they are all empty.
-        bool overridesEmpty = System.Linq.Enumerable.All(settings.Overrides, (int[] m) => System.Linq.Enumerable.All(m, isOn => isOn == 0));
+        bool overridesEmpty = settings.Overrides.All(m => m.All(isOn => isOn == 0));
         if (!profileChanged || overridesEmpty)
         {
             bool hasTriggerButtons = Kind == Status.Option1 ||

@@ -122,8 +122,8 @@ namespace App.Controls
         /// This timer drives both the capture blink and the expiry of the reveal flash. The 120 ms
         /// tick sets the timing resolution of both.
         /// </summary>
-        private readonly System.Windows.Forms.Timer blinkTimer =
-            new System.Windows.Forms.Timer
+        private readonly Timer blinkTimer =
+            new Timer
             {
 				Interval =
 				    120
