@@ -2,16 +2,9 @@ using System;
 using System.Net;
 using System.Text;
 using System.Threading;
-using System.Windows.Forms;
-using System.Drawing.Drawing2D;
 using System.Globalization;
 using System.Text.RegularExpressions;
 using System.Linq;
-using Nefarius.ViGEm.Client;
-using Nefarius.ViGEm.Client.Targets;
-using Nefarius.ViGEm.Client.Targets.Xbox360;
-using Microsoft.Win32;
-using System.Runtime.InteropServices;
 using App.Controls;
 
 namespace App
